@@ -1,0 +1,18 @@
+using System;
+
+namespace AlsaTec.DianCaiBao
+{
+    /// <summary>
+    /// 运单打印
+    /// </summary>
+    public class YDDDHandler : AbsDianCaiBaoHandler
+    {
+        /// <summary>
+        /// Always replies that the function is not supported.
+        /// </summary>
+        public override string HandleMessage(string[] reqData)
+        {
+            return reqData[0] + Environment.NewLine + "不支持此功能";
+        }
+    }
+}
