@@ -31,8 +31,9 @@ namespace ViceScreen
             if (isRunning)
             {
 
+                // Unix pipes (Mono) have no message mode; one line per connection needs none.
                 pipeServer = new NamedPipeServerStream("ViceScreen", PipeDirection.InOut,
-                     1, PipeTransmissionMode.Message, PipeOptions.Asynchronous);
+                     1, Environment.OSVersion.Platform == PlatformID.Unix ? PipeTransmissionMode.Byte : PipeTransmissionMode.Message, PipeOptions.Asynchronous);
                 pipeServer.BeginWaitForConnection(new AsyncCallback(MessagCallBack), pipeServer);
             }
         }

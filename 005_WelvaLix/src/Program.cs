@@ -19,6 +19,7 @@ namespace WelvaLix
     {
         internal static string filePath = "";
         internal static string logFile = "";
+        [STAThread]
         static void Main(string[] args)
         {
             Console.WriteLine("正在安装必要的运行环境，请勿关闭本窗口！");

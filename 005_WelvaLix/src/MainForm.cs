@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace WelvaLix
+{
+    class MainForm : Form
+    {
+    }
+}
