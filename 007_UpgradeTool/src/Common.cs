@@ -57,15 +57,15 @@ namespace UpgradeTool
             {
                 string url = getLocalSettings("defaulturl", "").Trim();
                 if (String.IsNullOrEmpty(url))
-                    return "https://v2.service.example";
+                    return "https://v2.cloudpos.example";
                 else if (object.Equals(url, v2Url))
-                    return "https://v2.service.example";
+                    return "https://v2.cloudpos.example";
                 else if (object.Equals(url, v3Url))
-                    return "https://v3.service.example";
+                    return "https://v3.cloudpos.example";
                 else if (object.Equals(url, testv2Url))
-                    return "http://testv2.service.example";
+                    return "http://testv2.cloudpos.example";
                 else if (object.Equals(url, demov2Url))
-                    return "http://demov2.service.example";
+                    return "http://demov2.cloudpos.example";
                 return url;
             }
         }
