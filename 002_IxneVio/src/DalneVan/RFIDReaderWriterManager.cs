@@ -10,7 +10,6 @@ using IxneVio.Entity.Biz;
 using IxneVio.Lib;
 using IxneVio.Tools;
 using IxneVio.Tools.Enums;
-using IxneVio.Tools.Logger;
 
 namespace DalneVan
 {

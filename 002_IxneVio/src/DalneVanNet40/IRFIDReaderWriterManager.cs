@@ -1,8 +1,5 @@
 using IxneVio.Entity.Biz;
-using IxneVio.Entity.Table;
 using IxneVio.Tools.Enums;
-using IxneVio.Tools.NetParam;
-using IxneVio.Tools.Tools;
 using Newtonsoft.Json;
 using NLog;
 using System.Collections.Generic;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using IxneVio.Entity.Biz;
-using IxneVio.DTO;
 using NLog;
-using SuperSocket.SocketBase.Command;
 using SuperSocket.SocketBase;
-using SuperSocket.SocketBase.Config;
 using System.Threading;
 
 namespace IxneVio.Biz.Gate

@@ -87,10 +87,10 @@ namespace IxneVio.Entity.Biz
 
         private void BuildLoginPackage(List<string> data)
         {
-            // Uses the first interface in enumeration order. PhysicalAddress.ToString gives hex
+            // Uses the first interface that is not the loopback, which has no address. PhysicalAddress.ToString gives hex
             // digits with no dashes, e.g. "001122334455", which is cut to the last ten,
             // "1122334455". An address shorter than ten digits makes Substring throw.
-            var macStr = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()[0].GetPhysicalAddress().ToString();
+            var macStr = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces().First(n => n.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback).GetPhysicalAddress().ToString();
             macStr = macStr.Replace("-", string.Empty);
             macStr = macStr.Substring(macStr.Length - 10, 10);
 

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxneVio.Entity.Biz;
-using IxneVio.DTO;
 using NLog;
-using SuperSocket.SocketBase.Command;
 using SuperSocket.SocketBase;
-using SuperSocket.SocketBase.Config;
 
 namespace IxneVio.Biz.BaseStation.Eth
 {
