@@ -7,8 +7,8 @@ namespace SQLManager
 {
     public enum DatabaseType
     {
-        Sqlserver=0,
-        Sqlite=1
+        Sqlite=0,
+        Sqlserver=1
     }
 
     public class ConnectionManager
@@ -44,10 +44,11 @@ namespace SQLManager
                     string deviceactorval = nodedeviceactor.Attributes["value"].Value;
                     string dbconnectionval = nodedbconnection.Attributes["value"].Value;
 
-                    // The deviceactor value is the enum number: 0 means SQL Server and 1 means
-                    // SQLite. A missing file, missing key or bad number is swallowed, which leaves
-                    // DatabaseType at 0 (SQL Server) and ConnectionString null.
-                    DatabaseType = (DatabaseType)int.Parse(deviceactorval);
+                    // deviceactor means what it means in the other parts: "1" is SQL Server and any
+                    // other value ("0", or "2" for a terminal that does not upload) is SQLite. A
+                    // missing file or key is swallowed, which leaves DatabaseType at 0 (SQLite) and
+                    // ConnectionString null.
+                    DatabaseType = deviceactorval.Equals("1") ? DatabaseType.Sqlserver : DatabaseType.Sqlite;
                     ConnectionString = dbconnectionval;
                 } catch { }
             }

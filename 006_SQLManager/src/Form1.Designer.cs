@@ -16,7 +16,7 @@ namespace SQLManager
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
+            System.ComponentModel.ComponentResourceManager resources = new global::SQLManager.Properties.PlaceholderResourceManager();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.toolStrip关闭 = new System.Windows.Forms.ToolStripButton();
             this.toolStripRun = new System.Windows.Forms.ToolStripButton();
@@ -173,7 +173,7 @@ namespace SQLManager
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.Images.AddRange((System.Drawing.Image[])(resources.GetObject("imageList1.ImageStream")));
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "database.png");
             this.imageList1.Images.SetKeyName(1, "table.png");

@@ -37,7 +37,7 @@ namespace SQLManager
                 this.Close();
                 return;
             }
-            if (ConnectionManager.DatabaseType == DatabaseType.SqlServer)
+            if (ConnectionManager.DatabaseType == DatabaseType.Sqlserver)
             {
                 SqlConnection sc = new System.Data.SqlClient.SqlConnection(ConnectionManager.ConnectionString);
                 if (sc.DataSource.StartsWith(".") || sc.DataSource.StartsWith("127.0.0.1") || sc.DataSource.StartsWith(GetLocalIP()))

@@ -79,6 +79,10 @@ namespace System.Data.SQLite
                         missing = Convert.ToString(given[key]);
                     handed[key] = given[key];
                 }
+                // Mono's Open always runs PRAGMA journal_mode (Delete when none is given), which would
+                // take a WAL file back to Delete; the real library leaves the mode alone unless asked.
+                // SQLite leaves the mode as it is for a name it does not know, such as Default.
+                if (!handed.ContainsKey("Journal Mode")) handed["Journal Mode"] = "Default";
                 Inner.ConnectionString = handed.ConnectionString;
             }
         }
