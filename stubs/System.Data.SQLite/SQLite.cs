@@ -2,7 +2,7 @@
 // x86-64 and its Linux build has no encryption codec). It keeps the names and members that the parts
 // call and hands every call on to Mono.Data.Sqlite (Debian's mono-devel, over the system libsqlite3).
 // There is no encryption codec here: a password in a connection string is treated as absent, and
-// ChangePassword does nothing, so a database file is always plain.
+// ChangePassword does nothing, so a database file is always plain. Connections are not pooled.
 using System.Data.Common;
 using System.IO;
 using Mono.Data.Sqlite;
@@ -69,7 +69,9 @@ namespace System.Data.SQLite
                 foreach (string key in given.Keys)
                 {
                     string name = key.Replace(" ", "").ToLowerInvariant();
-                    if (name == "password") continue;
+                    // No codec (see the top); Mono's pool hands out connections that the code never
+                    // closed, where the real library pools only closed ones: each open gets its own.
+                    if (name == "password" || name == "pooling") continue;
                     if (name == "foreignkeys")
                     {
                         foreignKeys = Convert.ToString(given[key]).Equals("True", StringComparison.OrdinalIgnoreCase);
@@ -189,6 +191,7 @@ namespace System.Data.SQLite
             set { Transaction = (SQLiteTransaction)value; }
         }
 
+        public new SQLiteParameterCollection Parameters { get { return new SQLiteParameterCollection(Inner.Parameters); } }
         protected override DbParameterCollection DbParameterCollection { get { return Inner.Parameters; } }
         protected override DbParameter CreateDbParameter() { return Inner.CreateParameter(); }
 
@@ -209,14 +212,48 @@ namespace System.Data.SQLite
         }
     }
 
+    public class SQLiteParameterCollection : DbParameterCollection
+    {
+        private readonly SqliteParameterCollection inner;
+
+        internal SQLiteParameterCollection(SqliteParameterCollection inner) { this.inner = inner; }
+
+        public DbParameter AddWithValue(string parameterName, object value) { return inner.AddWithValue(parameterName, value); }
+        public override int Add(object value) { return inner.Add(value); }
+        public override void AddRange(Array values) { inner.AddRange(values); }
+        public override void Clear() { inner.Clear(); }
+        public override bool Contains(object value) { return inner.Contains(value); }
+        public override bool Contains(string value) { return inner.Contains(value); }
+        public override void CopyTo(Array array, int index) { inner.CopyTo(array, index); }
+        public override int Count { get { return inner.Count; } }
+        public override Collections.IEnumerator GetEnumerator() { return inner.GetEnumerator(); }
+        public override int IndexOf(object value) { return inner.IndexOf(value); }
+        public override int IndexOf(string parameterName) { return inner.IndexOf(parameterName); }
+        public override void Insert(int index, object value) { inner.Insert(index, value); }
+        public override bool IsFixedSize { get { return inner.IsFixedSize; } }
+        public override bool IsReadOnly { get { return inner.IsReadOnly; } }
+        public override bool IsSynchronized { get { return inner.IsSynchronized; } }
+        public override void Remove(object value) { inner.Remove(value); }
+        public override void RemoveAt(int index) { inner.RemoveAt(index); }
+        public override void RemoveAt(string parameterName) { inner.RemoveAt(parameterName); }
+        public override object SyncRoot { get { return inner.SyncRoot; } }
+        protected override DbParameter GetParameter(int index) { return inner[index]; }
+        protected override DbParameter GetParameter(string parameterName) { return inner[parameterName]; }
+        protected override void SetParameter(int index, DbParameter value) { inner[index] = (SqliteParameter)value; }
+        protected override void SetParameter(string parameterName, DbParameter value) { inner[parameterName] = (SqliteParameter)value; }
+    }
+
     public class SQLiteDataReader : DbDataReader
     {
         private readonly SqliteDataReader inner;
 
         internal SQLiteDataReader(SqliteDataReader inner) { this.inner = inner; }
 
-        public override object this[int ordinal] { get { return inner[ordinal]; } }
-        public override object this[string name] { get { return inner[name]; } }
+        // Mono maps a REAL column to float; the real library maps it to double, as SQLite stores it.
+        private bool IsReal(int ordinal) { return inner.GetFieldType(ordinal) == typeof(float); }
+
+        public override object this[int ordinal] { get { return GetValue(ordinal); } }
+        public override object this[string name] { get { return GetValue(inner.GetOrdinal(name)); } }
         public override int Depth { get { return inner.Depth; } }
         public override int FieldCount { get { return inner.FieldCount; } }
         public override bool HasRows { get { return inner.HasRows; } }
@@ -232,7 +269,7 @@ namespace System.Data.SQLite
         public override decimal GetDecimal(int ordinal) { return inner.GetDecimal(ordinal); }
         public override double GetDouble(int ordinal) { return inner.GetDouble(ordinal); }
         public override Collections.IEnumerator GetEnumerator() { return inner.GetEnumerator(); }
-        public override Type GetFieldType(int ordinal) { return inner.GetFieldType(ordinal); }
+        public override Type GetFieldType(int ordinal) { return IsReal(ordinal) ? typeof(double) : inner.GetFieldType(ordinal); }
         public override float GetFloat(int ordinal) { return inner.GetFloat(ordinal); }
         public override Guid GetGuid(int ordinal) { return inner.GetGuid(ordinal); }
         public override short GetInt16(int ordinal) { return inner.GetInt16(ordinal); }
@@ -240,10 +277,24 @@ namespace System.Data.SQLite
         public override long GetInt64(int ordinal) { return inner.GetInt64(ordinal); }
         public override string GetName(int ordinal) { return inner.GetName(ordinal); }
         public override int GetOrdinal(string name) { return inner.GetOrdinal(name); }
-        public override DataTable GetSchemaTable() { return inner.GetSchemaTable(); }
+        public override DataTable GetSchemaTable()
+        {
+            DataTable schema = inner.GetSchemaTable();
+            foreach (DataRow row in schema.Rows)
+                if (row["DataType"] as Type == typeof(float)) row["DataType"] = typeof(double);
+            return schema;
+        }
         public override string GetString(int ordinal) { return inner.GetString(ordinal); }
-        public override object GetValue(int ordinal) { return inner.GetValue(ordinal); }
-        public override int GetValues(object[] values) { return inner.GetValues(values); }
+        public override object GetValue(int ordinal)
+        {
+            return IsReal(ordinal) && !inner.IsDBNull(ordinal) ? inner.GetDouble(ordinal) : inner.GetValue(ordinal);
+        }
+        public override int GetValues(object[] values)
+        {
+            int count = Math.Min(values.Length, FieldCount);
+            for (int i = 0; i < count; i++) values[i] = GetValue(i);
+            return count;
+        }
         public override bool IsDBNull(int ordinal) { return inner.IsDBNull(ordinal); }
         public override bool NextResult() { return inner.NextResult(); }
         public override bool Read() { return inner.Read(); }

@@ -11,7 +11,7 @@ using System.Net;
 
 namespace AlsaTec
 {
-    public class AsynchronousOP
+    public class AsynchronousOP : IAsynchronousOP
     {
         protected static AsynchronousOP instance;
         public static AsynchronousOP getInstance

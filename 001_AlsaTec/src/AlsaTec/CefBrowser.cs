@@ -192,7 +192,7 @@ namespace AlsaTec
             public bool OnJSPrompt(IWebBrowser browser, string url, string message, string defaultValue, out bool retval, out string result)
             {
                 string r = null;                
-                FormExt.Instance.Invoke(new Action(() =>
+                (FormExt.Instance as Form).Invoke(new Action(() =>
                 {
                     r = Microsoft.VisualBasic.Interaction.InputBox(message, DialogTitle, defaultValue);
                 }));

@@ -1,4 +1,3 @@
-using AlsaTec.ExternalGiftCard;
 using System;
 using System.Collections.Generic;
 using System.Web.Security;
@@ -11,7 +10,6 @@ using System.Net;
 using System.IO;
 using System.Diagnostics;
 using AlsaTec;
-using AlsaTec.Boss;
 using Microsoft.Win32;
 using System.Management;
 using System.Web.Script.Serialization;
@@ -2467,8 +2465,8 @@ namespace AlsaTec
 
                     depeNode.AppendChild(identityNode);
                     XmlElement bandingNode = doc.CreateElement("bindingRedirect");
-                    bandingNode.SetAttribute("oldVersion", "0.0.0.0-10.0.0.0");
-                    bandingNode.SetAttribute("newVersion", "4.5.0.0");
+                    bandingNode.SetAttribute("oldVersion", "0.0.0.0-13.0.0.0");
+                    bandingNode.SetAttribute("newVersion", "13.0.0.0");
 
                     depeNode.AppendChild(bandingNode);
                     result = true;
@@ -2479,12 +2477,12 @@ namespace AlsaTec
                     {
                         if (Equals("bindingRedirect", node.Name))
                         {
-                            if (!Equals(node.GetAttribute("oldVersion"), "0.0.0.0-10.0.0.0")
+                            if (!Equals(node.GetAttribute("oldVersion"), "0.0.0.0-13.0.0.0")
                                 ||
-                            !Equals(node.GetAttribute("newVersion"), "4.5.0.0"))
+                            !Equals(node.GetAttribute("newVersion"), "13.0.0.0"))
                             {
-                                node.SetAttribute("oldVersion", "0.0.0.0-10.0.0.0");
-                                node.SetAttribute("newVersion", "4.5.0.0");
+                                node.SetAttribute("oldVersion", "0.0.0.0-13.0.0.0");
+                                node.SetAttribute("newVersion", "13.0.0.0");
                                 result = true;
                             }
                         }

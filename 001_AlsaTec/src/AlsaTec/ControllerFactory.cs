@@ -5,7 +5,7 @@ namespace AlsaTec
     /// <summary>
     /// 打印机 控制器 执行接口
     /// </summary>
-    interface I_PRINTER_CONTROLLER
+    public interface I_PRINTER_CONTROLLER
     {
         /// <summary>
         /// 检查打印机状态

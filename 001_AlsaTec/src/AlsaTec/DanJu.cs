@@ -66,6 +66,11 @@ namespace AlsaTec
                 pszString);
         }
 
+        public static string getPrintLine(String pszString, int nFontAlign)
+        {
+            return getPrintLine(pszString, nFontAlign, 0);
+        }
+
         /// <summary>
         /// 通用标签机/新驱动打印汉字文本
         /// </summary>
@@ -312,6 +317,11 @@ namespace AlsaTec
             resStr += sumMoney;
             return resStr;
         }
+        protected string fixLeftStringLength(string str, int len)
+        {
+            return fixLeftStringLength(str, len, 0);
+        }
+
         /// <summary>
         /// 截取指定字符串的指定长度
         /// </summary>
@@ -525,6 +535,11 @@ namespace AlsaTec
             if (Equals(cmd, null))
                 return DataManager.Instance.executeQueryReturnTable(strSql, args);
             else return DataManager.Instance.executeQuery(cmd, strSql, args);
+        }
+
+        public DataTable executeQuery(string strSql)
+        {
+            return executeQuery(strSql, null);
         }
 
         public bool executeBatch(dynamic strSqls) {
@@ -831,6 +846,11 @@ namespace AlsaTec
             }
             return printCount;
         }
+        public int RememberPrintCount(int danjutype, string orderid)
+        {
+            return RememberPrintCount(danjutype, orderid, "", "", "", "");
+        }
+
         /// <summary>
         /// 获取菜赠因
         /// </summary>

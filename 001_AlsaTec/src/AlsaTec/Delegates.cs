@@ -15,4 +15,8 @@ namespace AlsaTec
     /// changing.
     /// </summary>
     public delegate void WeightChangedHandler(decimal value, string unitName, bool isStaValue);
+
+    public class NetEventArgs : EventArgs
+    {
+    }
 }

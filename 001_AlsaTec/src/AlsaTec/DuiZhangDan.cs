@@ -8,14 +8,9 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Data.Common;
 using System.Management;
-using DotNetBrowser;
-using DotNetBrowser.WinForms;
-using ThoughtWorks.QRCode.Codec;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
 using System.Linq;
-using Interface;
-using AlsaTec.Printer;
 namespace AlsaTec
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using AlsaTec.CommonMethod;
-using Common.TuiCaiWaiMai;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -20,7 +20,7 @@ namespace AlsaTec
         /// </summary>
         public DuiZhangDan76()
         {
-            this.paperType = DuiZhangDan.E_PaperType.八十毫米;
+            this.paperType = E_PaperType.八十毫米;
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace AlsaTec
         public DuiZhangDan76(IDbCommand cmd)
             : base(cmd)
         {
-            this.paperType = DuiZhangDan.E_PaperType.八十毫米;
+            this.paperType = E_PaperType.八十毫米;
         }
 
         #region 返回一个打印参数
@@ -891,8 +891,7 @@ SELECT UID,DishID,DishName,ZuoFaNames,KouWeiNames,UnitName,DishPrice,DishVIPPric
                                                  + decimal.Parse(drTemp["DishZuoFaMoney"].ToString()) / decimal.Parse(drTemp["DishNum"].ToString())
                                                  + peicaicall
                                                 ) * decimal.Parse(drTemp["DishNum"].ToString())
-                                            ), 7, 0
-                                        )
+                                            )), 7, 0
                                       );
                             duiZhangDanText.Append(DanJu.getPrintLine(nextline, 0, int.Parse(param.selDishFont)));
                         }
@@ -909,8 +908,7 @@ SELECT UID,DishID,DishName,ZuoFaNames,KouWeiNames,UnitName,DishPrice,DishVIPPric
                                                + decimal.Parse(drTemp["DishZuoFaMoney"].ToString()) / decimal.Parse(drTemp["DishNum"].ToString())
                                                + peicaicall
                                               ) * decimal.Parse(drTemp["DishNum"].ToString())
-                                          ), 7, 0
-                                      )
+                                          )), 7, 0
                                     );
                             duiZhangDanText.Append(DanJu.getPrintLine(firstline, 0, int.Parse(param.selDishFont)));
                         }
@@ -940,8 +938,7 @@ SELECT UID,DishID,DishName,ZuoFaNames,KouWeiNames,UnitName,DishPrice,DishVIPPric
                                 + fixLeftStringLength(Common.decimalFormatter(
                                             (decimal.Parse(drTemp["DishVIPPrice"].ToString())
                                                 + decimal.Parse(drTemp["DishZuoFaMoney"].ToString()) / decimal.Parse(drTemp["DishNum"].ToString())
-                                                + peicaicall), 7, 0
-                                        )
+                                                + peicaicall)), 7, 0
                                     )
                                 + fixLeftStringLength(Common.decimalFormatter(decimal.Parse(drTemp["DishTotalMoney"].ToString())), 7, 0);
                             duiZhangDanText.Append(DanJu.getPrintLine(nextline, 0, int.Parse(param.selDishFont)));
@@ -955,8 +952,7 @@ SELECT UID,DishID,DishName,ZuoFaNames,KouWeiNames,UnitName,DishPrice,DishVIPPric
                                   + fixLeftStringLength(Common.decimalFormatter(
                                               decimal.Parse(drTemp["DishVIPPrice"].ToString())
                                                   + decimal.Parse(drTemp["DishZuoFaMoney"].ToString()) / decimal.Parse(drTemp["DishNum"].ToString())
-                                                  + peicaicall, 7, 0
-                                          )
+                                                  + peicaicall), 7, 0
                                         )
                                   + fixLeftStringLength(Common.decimalFormatter(decimal.Parse(drTemp["DishTotalMoney"].ToString())), 7, 0);
                             duiZhangDanText.Append(DanJu.getPrintLine(firstline, 0, int.Parse(param.selDishFont)));

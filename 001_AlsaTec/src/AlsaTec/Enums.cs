@@ -332,13 +332,15 @@ namespace AlsaTec
         未连接 = 0,
         打印异常 = 1,
         打印正常 = 2,
+        打印成功 = 2,
         中止打印 = 3,
         缺纸 = 4,
         纸将尽 = 5,
         卡纸 = 6,
         打印头过热 = 7,
         上盖打开 = 8,
-        切刀错误 = 9
+        切刀错误 = 9,
+        强制停止打印 = 10
     }
 
     public enum E_PaperType
@@ -494,7 +496,8 @@ namespace AlsaTec
         陆嘉壹 = 0,
         联信 = 1,
         迅盘 = 2,
-        浩顺 = 3
+        浩顺 = 3,
+        锐星标签智盘 = 4
     }
 
     public enum OrderStatus
@@ -554,5 +557,82 @@ namespace AlsaTec
         Icon = 2,
         Jpeg = 3,
         Png = 4
+    }
+
+    public enum E_REQUEST_STATUS
+    {
+        request_none = 0,
+        request_success = 1,
+        request_fail = 2
+    }
+
+    /// <summary>
+    /// 处理结果, 与 HandleResult.ResultCode 一致: 0 成功
+    /// </summary>
+    public enum E_HANDLE_RESULT
+    {
+        成功 = 0,
+        失败 = 1
+    }
+
+    public enum E_PAY_CHANNEL
+    {
+        ICBC
+    }
+
+    public enum E_DEVICE_TYPE
+    {
+        扫描枪
+    }
+
+    /// <summary>
+    /// 支付方式交易码(两位补零后即 trans), 与 Plugin.E_SHANGYUNHUI_PAY_TRANS 同号
+    /// </summary>
+    public enum TransType
+    {
+        WeiXin = 1,
+        ZhiFuBao = 2,
+        YinHangKa = 4,
+        WangDian = 6
+    }
+
+    /// <summary>
+    /// LocalParams 中口碑参数的名称
+    /// </summary>
+    public enum E_KOUBEI_SETTING
+    {
+        KouBeiToken
+    }
+
+    /// <summary>
+    /// ThirdChildOrderRecords.Status: 0 未处理(与 ZaiHuiOrderHandler.E_HANDLED_STATE.未处理 同值)
+    /// </summary>
+    public enum E_ZAIHUI_CHILDORDER_STATUS
+    {
+        NONE = 0
+    }
+
+    /// <summary>
+    /// BaseSystemConfig 的参数名
+    /// </summary>
+    public enum E_SYSTEMCONFIG
+    {
+        WXInvoiceParameter
+    }
+
+    /// <summary>
+    /// SysTableState.TableState: 3 订单已结账、桌台未清(MobileInterface 按 3 判断)
+    /// </summary>
+    public enum EnumSysTableState
+    {
+        Table_Waiting_Recheck = 3
+    }
+
+    /// <summary>
+    /// ShellExecute 的窗口显示方式
+    /// </summary>
+    public enum E_Show_Commands
+    {
+        SW_HIDE = 0
     }
 }

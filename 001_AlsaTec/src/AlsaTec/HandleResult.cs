@@ -41,4 +41,41 @@ namespace AlsaTec
             get { return ResultCode == 0; }
         }
     }
+
+    /// <summary>
+    /// 微信处理结果类
+    /// </summary>
+    public class HandleResult
+    {
+        /// <summary>
+        /// 结果编码，0表示成功；1~n表示异常或者错误
+        /// </summary>
+        public int ResultCode { get; set; }
+
+        public string Message { get; set; }
+
+        /// <summary>
+        /// 返回值
+        /// </summary>
+        public object Data { get; set; }
+
+        public HandleResult()
+        {
+            ResultCode = 1;
+            Message = "";
+            Data = "";
+        }
+
+        public HandleResult(bool result, string message, object data)
+        {
+            ResultCode = (result) ? 0 : 1;
+            Message = message;
+            Data = data;
+        }
+
+        public bool completeSuccess()
+        {
+            return (this.ResultCode == 0);
+        }
+    }
 }

@@ -64,12 +64,6 @@ namespace AlsaTec
     /// <summary>
     /// Both calls report status through E_READ_DEVICE_STATUS codes rather than exceptions.
     /// </summary>
-    public interface I_PRINTER_CONTROLLER
-    {
-        E_READ_DEVICE_STATUS PrinterReady();
-        E_READ_DEVICE_STATUS checkPrintJob();
-    }
-
     public interface I_ZHIPAN
     {
         bool OpenPort();

@@ -18,6 +18,7 @@ namespace AlsaTec
         private ProgressBar progressBar1;
         private Label lblPercent;
         public bool initSuccess { get; set; }
+        public bool IsExit { get { return !initSuccess; } }
         private System.ComponentModel.IContainer components = null;
         public InitDataBaseForm()
         {
@@ -346,28 +347,9 @@ Log.WriteLog("lastresult:"+lastresult);
         }
         private void initUrl()
         {
-            string portnum = Common.getLocalSettings("portnum", "8090");
-            Settings.localPath = "http://localhost:" + portnum;
-            string localUrl = Settings.localPath + "/login.html";
-
-            //资源地址配置成http，其他配置到https地址
-            Settings.domain = Settings.DefaultUrl;
-
-            Settings.originDomain = Settings.domain;
-            if (Settings.domain.StartsWith("http://", StringComparison.CurrentCultureIgnoreCase)) Settings.domain = "https://" + Settings.domain.Substring(7);
-            if (Settings.originDomain.StartsWith("https://", StringComparison.CurrentCultureIgnoreCase)) Settings.originDomain = "http://" + Settings.originDomain.Substring(8);
-
-            Settings.ServerUrl = Settings.domain + "/QiantaiWeb";
-            Settings.MemberUrl = Settings.domain + "/MemberWeb";
-            Settings.SCMUrl = Settings.domain + "/ScmWeb";
-            Settings.WeiXinUrl = Settings.domain + "/WeiXinWeb";
-            Settings.WeiXinSetUrl = Settings.domain + "/WeiXinManager";
-            Settings.ReportUrl = Settings.domain + "/ReportWeb";
-
-            Settings.MessageCenterUrl = (Settings.domain.ToLower().IndexOf("test") > 0 || Settings.domain.ToLower().IndexOf("demo") > 0) ? "https://messagetest.service.example/MessageConnection" : "https://message.service.example/MessageConnection";
-            Settings.WaiMaiUrl = Settings.domain + "/WaimaiWeb";
-            Settings.DeliverUrl = Settings.domain + "/DeliverWeb";
-            Settings.PayCenterUrl = (Settings.domain.ToLower().IndexOf("test") > 0 || Settings.domain.ToLower().IndexOf("demo") > 0) ? "https://paytest.service.example" : "https://paycenter.service.example";
+            string errorMsg;
+            Settings.InitLocalSettings(out errorMsg);
+            Settings.initUrl();
         }
 
         protected override void Dispose(bool disposing)
@@ -449,7 +431,6 @@ Log.WriteLog("lastresult:"+lastresult);
             this.Controls.Add(this.pnlUpgrade);
             this.Controls.Add(this.label1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "InitDataBaseForm";

@@ -90,7 +90,7 @@ namespace AlsaTec
             }
         }
 
-        public DataTable executeQueryReturnTable(string strSql, dynamic args)
+        public DataTable executeQueryReturnTable(string strSql, dynamic args = null)
         {
             return DataManager.Instance.executeQueryReturnTable(strSql, args);
         }
@@ -639,7 +639,7 @@ namespace AlsaTec
 
                     if (string.Equals(process.ProcessName, Process.GetCurrentProcess().ProcessName))
                     {
-                        if (process.MainWindowTitle.Contains("点菜宝服务") || process.Id == proceessId)
+                        if ((process.MainWindowTitle ?? "").Contains("点菜宝服务") || process.Id == proceessId)
                             dcbCount++;
                     }
                 }

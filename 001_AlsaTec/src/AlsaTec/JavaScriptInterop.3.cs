@@ -11,7 +11,6 @@ using System.Xml;
 using AlsaTec.Interface;
 using AlsaTec.TpService;
 using Com.Dalvedex.Data;
-using Com.Dalvedex.Library;
 using Newtonsoft.Json;
 using RMReportEngine;
 
@@ -21,18 +20,9 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Specialized;
 using System.Threading;
 using System.Collections.Generic;
-using AlsaTec.GundamService;
-using Gundam.Library;
-using AlsaTec.MQ;
-using MongoDDLManager;
-using Gundam.Service.Weixin;
-using Gundam.Library.Weixin;
-using Gundam.Library.QingHai;
-using Gundam.Library.EnTai;
 using Gundam.Library.Yaozu;
 
 
-using FastReport;
 using System.Reflection;
 
 namespace AlsaTec

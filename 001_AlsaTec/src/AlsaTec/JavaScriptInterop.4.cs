@@ -11,8 +11,6 @@ using System.Threading;
 using Newtonsoft.Json;
 using System.Security.Permissions;
 using AlsaTec.Interface;
-using AlsaTec.LiBa;
-using AlsaTec.Print.Normal;
 using AlsaTec.Print;
 
 namespace AlsaTec {
@@ -430,18 +428,14 @@ namespace AlsaTec {
             FormExt.Instance.showForm(E_SHOW_FORM_TYPE.公告);
         }
         public void showAllNotice() {
-            // Only MainForm and Form1 are handled. For any other main form type this does nothing.
+            // Only MainForm is handled. For any other main form type this does nothing.
             if (FormExt.Instance is MainForm) {
                 ((MainForm)FormExt.Instance).showAllNotice();
-            } else if (FormExt.Instance is Form1) {
-                ((Form1)FormExt.Instance).showAllNotice();
             }
         }
         public void closeNoticeFrom() {
             if (FormExt.Instance is MainForm) {
                 ((MainForm)FormExt.Instance).closeNoticeFrom();
-            } else if (FormExt.Instance is Form1) {
-                ((Form1)FormExt.Instance).closeNoticeFrom();
             }
         }
         public void uploadClearDesk(dynamic deskIDs) {
@@ -573,8 +567,6 @@ namespace AlsaTec {
         public void completeFanJieSuan(string orderid) {
             if (FormExt.Instance is MainForm) {
                 ((MainForm)FormExt.Instance).CompleteFanJieSuan(orderid);
-            } else if (FormExt.Instance is Form1) {
-                ((Form1)FormExt.Instance).CompleteFanJieSuan(orderid);
             }
         }
 

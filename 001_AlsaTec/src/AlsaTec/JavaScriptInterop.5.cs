@@ -20,11 +20,6 @@ using Newtonsoft.Json;
 using AlsaTec.API;
 using AlsaTec.Print;
 using AlsaTec.FaceCapture;
-using AlsaTec.Util;
-using Interface;
-using Apache.NMS;
-using Apache.NMS.ActiveMQ;
-using AlsaTec.Action;
 
 namespace AlsaTec
 {
@@ -375,7 +370,7 @@ namespace AlsaTec
         {
             (FormExt.Instance as Form).BeginInvoke(new MethodInvoker(delegate ()
             {
-                SaveFileDialog sfd = new SaveFileDialog();
+                System.Windows.Forms.SaveFileDialog sfd = new System.Windows.Forms.SaveFileDialog();
                 sfd.FileName = fileName;
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {

@@ -10,8 +10,6 @@ using System.Security.Cryptography;
 using System.Security.Permissions;
 using System.Threading;
 
-using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 
 using Dalvedex.Interface;
 using AlsaTec.API;
@@ -20,7 +18,6 @@ using Newtonsoft.Json;
 using SHYPOS_WEB.Utils;
 using AlsaTec.Plugin;
 using AlsaTec.Print;
-using com.nlf.calendar;
 
 namespace AlsaTec
 {

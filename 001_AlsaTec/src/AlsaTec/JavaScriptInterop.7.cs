@@ -10,12 +10,8 @@ using RM.Interop;
 using System.Security.Cryptography;
 using Com.Dalvedex.Data;
 using System.Resources;
-using Com.Dalvedex.DataAccess;
 using Newtonsoft.Json;
-using AipNlp;
-using VIP.Frame;
 using System.Management;
-using AlsaTec.WXH5Service;
 using Newtonsoft.Json.Serialization;
 using AlsaTec.TpService;
 
@@ -169,7 +165,7 @@ namespace AlsaTec
             RMReportEngine.RMReport report = new RMReportEngine.RMReport();
             report.ModifyPrepared = true;
             report.ShowProgress = false;
-            report.Init(FormExt.Instance, RM.Interop.ReportMachine.TxRMReportType.rmrtReport);
+            report.Init(FormExt.Instance as Form, RM.Interop.ReportMachine.TxRMReportType.rmrtReport);
             //设置用户属性
             report.SetUserInfo("report.user@example.com", "REPORT_LICENSE_KEY_PLACEHOLDER");
             // Printing goes straight to the system default printer without a dialog.

@@ -11,12 +11,7 @@ using System.Threading;
 using System.Diagnostics;
 using Newtonsoft.Json;
 using AlsaTec.Model;
-using AlsaTec.Model.Result;
 using System.ServiceModel;
-using Cm.ConsoleSuite.Common.Common;
-using AlsaTec.Model.AliPlay;
-using AlsaTec.Interface.AliPlay;
-using DalneVan;
 using DotNetBrowser;
 
 namespace AlsaTec
@@ -692,7 +687,7 @@ namespace AlsaTec
         }
 
         #endregion
-        public DataTable executeQuerySpecial(IDbCommand cmd, string strSql, dynamic args)
+        public DataTable executeQuerySpecial(IDbCommand cmd, string strSql, dynamic args = null)
         {
             return DataManager.Instance.executeQuery(cmd, strSql, args);
         }

@@ -19,12 +19,12 @@ namespace AlsaTec
         public JiaCaiDan80()
         :base()
         {
-            paperType = DanJu.E_PaperType.八十毫米;
+            paperType = E_PaperType.八十毫米;
         }
         public JiaCaiDan80(IDbCommand cmd)
             : base(cmd)
         {
-            paperType = DanJu.E_PaperType.八十毫米;
+            paperType = E_PaperType.八十毫米;
         }
 
         /// <summary>

@@ -11,13 +11,9 @@ using Newtonsoft.Json;
 using CefSharp.WinForms;
 using CefSharp;
 using System.Drawing;
-using AlsaTec.Utils;
 using System.Diagnostics;
 using System.Timers;
 using AlsaTec.Model;
-using AlsaTec.WXHandlers;
-using AlsaTec.Common;
-using AlsaTec.Handlers;
 
 namespace AlsaTec
 {
@@ -40,7 +36,7 @@ namespace AlsaTec
             InitParam();
             FormExt.Instance = this;
             timerWeiXin = new System.Timers.Timer();
-            timerWeiXin.Interval = Common.Common.wxQueryInterval;
+            timerWeiXin.Interval = Common.wxQueryInterval;
             timerWeiXin.Elapsed += new System.Timers.ElapsedEventHandler(timerWeiXin_Elapsed);
             timerFlush = new System.Timers.Timer();
             // The asynchronous operation queue is flushed every 10000 ms, which is 10 s.
@@ -153,7 +149,7 @@ namespace AlsaTec
                 lblLoginInfo.Text = info;
                 // The pre-opening test suffix appears only when business is not official ("0") and
                 // uploads are off ("1").
-                if ((Common.Common.getLocalParamsValue("isOfficialBusiness", "0").Equals("0")) && Common.Common.getLocalSettings("noupload", "0").Equals("1"))
+                if ((Common.getLocalParamsValue("isOfficialBusiness", "0").Equals("0")) && Common.getLocalSettings("noupload", "0").Equals("1"))
                     lblLoginInfo.Text += "(营业前测试)";
                 // The label auto-sizes to its text, so its left edge is recomputed to end at the
                 // reload button. For example, with btnReload at x=1493 and text 200 px wide, the
@@ -212,7 +208,7 @@ namespace AlsaTec
                 LoadUrl(E_TAB_TYPE.主界面, url);
             else
             {
-                if (Common.Common.getLocalSettings("runmode", "0").Equals("16"))
+                if (Common.getLocalSettings("runmode", "0").Equals("16"))
                 {
                     LoadUrl(E_TAB_TYPE.采购, url);
                     LoadUrl(E_TAB_TYPE.库存, url);
@@ -443,10 +439,13 @@ namespace AlsaTec
         #region 选项卡
         protected void removeTab(TabPage tabPage)
         {
+            // Mono's TabControl keeps the index of a removed selected tab, so the tab before it is
+            // selected first.
+            if (tabControl1.SelectedTab == tabPage && tabControl1.SelectedIndex > 0) tabControl1.SelectedIndex--;
             tabControl1.TabPages.Remove(tabPage);
             // The camera is released only in run mode "24" and only when the 营业 tab closes. The
             // page is removed from the control before it is disposed.
-            if (((TabObject)tabPage.Tag).tabType.Equals(E_TAB_TYPE.营业) && Common.Common.getLocalSettings("runmode", "0").Equals("24"))
+            if (((TabObject)tabPage.Tag).tabType.Equals(E_TAB_TYPE.营业) && Common.getLocalSettings("runmode", "0").Equals("24"))
                 AlsaTec.Tools.Camera.Instance.DisconnectDevice(vispShoot);
             tabPage.Dispose();
         }
@@ -528,7 +527,7 @@ namespace AlsaTec
                     // In run mode "19" the 营业 (type 2) tab hosts a native cashier control, and its
                     // TabObject has a null browser. Code that reads tab.browser must allow for
                     // null.
-                    if (tabType == 2 && Equals(Common.Common.getLocalSettings("runmode", "0"), "19"))
+                    if (tabType == 2 && Equals(Common.getLocalSettings("runmode", "0"), "19"))
                     {
                         AlsaTec.ShouYin.FormShouYin shouYin = new AlsaTec.ShouYin.FormShouYin();
                         shouYin.Dock = DockStyle.Fill;
@@ -623,7 +622,7 @@ namespace AlsaTec
         private void btnInput_Click(object sender, EventArgs e)
         {
             ShowToast("软件启动中...");
-            Common.Common.toggleInputProgram();
+            Common.toggleInputProgram();
         }
 
         private void btnReload_Click(object sender, EventArgs e)
@@ -701,7 +700,7 @@ namespace AlsaTec
         private void MainForm_Load(object sender, EventArgs e)
         {
             WindowState = FormWindowState.Maximized;
-            string allscreen = Common.Common.getLocalSettings("allscreen");
+            string allscreen = Common.getLocalSettings("allscreen");
             // An empty "allscreen" setting is treated as "1" and saved. Any value other than "1"
             // gives a framed window; its own close and minimise buttons are then hidden, since the
             // frame provides them.
@@ -738,10 +737,10 @@ namespace AlsaTec
             {
                 // Host settings are changed only while "ModifyHost" is "0", after a 5 s delay on a
                 // pool thread so the UI keeps starting.
-                if (Equals(Common.Common.getLocalSettings("ModifyHost", "0"), "0"))
+                if (Equals(Common.getLocalSettings("ModifyHost", "0"), "0"))
                 {
                     System.Threading.Thread.Sleep(5000);
-                    Common.Common.ModifyHostSettings();
+                    Common.ModifyHostSettings();
                 }
             });
             JavaScriptInterop.Instance.backUpConfig();
@@ -750,17 +749,17 @@ namespace AlsaTec
 
         private void ajudgeLocalTime()
         {
-            System.Threading.ThreadPool.QueueUserWorkItem(o => { DateTime t; Common.Common.ajudgeLocalTimeBaseServer(out t); });
+            System.Threading.ThreadPool.QueueUserWorkItem(o => { DateTime t; Common.ajudgeLocalTimeBaseServer(out t); });
         }
 
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             AlsaTec.DianCaiBao.frmDianCaiBao.CloseForm();
-            Common.Common.killProcess(Common.Common.KXProcessName);
-            Common.Common.killProcess(Common.Common.CallNumProcessName);
+            Common.killProcess(Common.KXProcessName);
+            Common.killProcess(Common.CallNumProcessName);
             // With browsertype "1" the print-queue and upload prompts are skipped. Either prompt
             // can cancel the close before any shutdown step has run.
-            if (!Equals(Common.Common.getLocalSettings("browsertype", "0"), "1"))
+            if (!Equals(Common.getLocalSettings("browsertype", "0"), "1"))
             {
                 if (Printer.IsPrinting)
                 {
@@ -782,12 +781,12 @@ namespace AlsaTec
             Printer.isRunning = false;
             try
             {
-                if (Common.Common.getLocalSettings("usekexian", "0").Equals("1")) KeXian.getInstance.close();
+                if (Common.getLocalSettings("usekexian", "0").Equals("1")) KeXian.getInstance.close();
                 httpServer.Stop();
                 AlsaTec.API.TimeFee.Exit();
             }
             catch (Exception exp) { Log.WriteLog("MainForm MainForm_FormClosing():" + exp.ToString()); }
-            if (Common.Common.IsLogin()) Common.Common.LogOut();
+            if (Common.IsLogin()) Common.LogOut();
             try
             {
                 DataTable wtable = JavaScriptInterop.Instance.executeQueryReturnTable("SELECT * FROM SysGroupUser", null);
@@ -897,7 +896,7 @@ namespace AlsaTec
                             // The notice form is rebuilt when missing, disposed, or when no one is
                             // logged in. It is initialised and shown only if not already visible,
                             // so a repeat request does not stack it.
-                            if (Object.Equals(null, noticeForm) || noticeForm.IsDisposed || !Common.Common.IsLogin())
+                            if (Object.Equals(null, noticeForm) || noticeForm.IsDisposed || !Common.IsLogin())
                                 noticeForm = new NoticeForm();
                             if (!noticeForm.Visible)
                             {
@@ -933,7 +932,7 @@ namespace AlsaTec
                 if (!Object.Equals(null, noticeForm)) noticeForm.Hide();
                 // After logout the form is closed and dropped, so the next show builds a fresh
                 // one.
-                if (!Common.Common.IsLogin() && !Object.Equals(null, noticeForm))
+                if (!Common.IsLogin() && !Object.Equals(null, noticeForm))
                 {
                     noticeForm.Close();
                     noticeForm = null;
@@ -1085,7 +1084,7 @@ namespace AlsaTec
             }
             else
             {
-                softPath = Common.Common.getSoftSetupPath("TeamViewer");
+                softPath = Common.getSoftSetupPath("TeamViewer");
                 softName = "TeamViewer";
             }
             if (string.IsNullOrEmpty(softPath))
@@ -1106,15 +1105,15 @@ namespace AlsaTec
                         break;
                     }
                 }
-                Common.Common.startProcess(softPath, softName + ".exe");
+                Common.startProcess(softPath, softName + ".exe");
                 if (!isRun)
-                    Common.Common.startProcess(softPath, softName + ".exe");
+                    Common.startProcess(softPath, softName + ".exe");
             }
         }
 
         private void btnWeChat_Click(object sender, EventArgs e)
         {
-            string softPath = Common.Common.getSoftSetupPath("WeChat");
+            string softPath = Common.getSoftSetupPath("WeChat");
             string softName = "WeChat";
             if (string.IsNullOrEmpty(softPath))
             {
@@ -1132,9 +1131,9 @@ namespace AlsaTec
                         break;
                     }
                 }
-                Common.Common.startProcess(softPath, softName + ".exe");
+                Common.startProcess(softPath, softName + ".exe");
                 if (!isRun)
-                    Common.Common.startProcess(softPath, softName + ".exe");
+                    Common.startProcess(softPath, softName + ".exe");
             }
         }
 
@@ -1386,7 +1385,8 @@ namespace AlsaTec
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            // MainForm.resx (选项卡图标、窗口图标) 不在代码库中: 选项卡图标为 10 张空白图, 窗口用默认图标
+            for (int i = 0; i < 10; i++) this.imageList1.Images.Add(new System.Drawing.Bitmap(16, 16));
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "blueprint.png");
             this.imageList1.Images.SetKeyName(1, "home.png");
@@ -1417,7 +1417,6 @@ namespace AlsaTec
             this.ClientSize = new System.Drawing.Size(1707, 1000);
             this.Controls.Add(this.panel1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
             this.Name = "MainForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;

@@ -136,7 +136,7 @@ namespace AlsaTec
             else if (msg.Contains("TorraTiaOrder:"))
             {
                 //收到贤合庄新订单
-                ThirdOrderFactory.GetInstance(E_THIRD_DEVELOPER.贤合庄).GetAndHandleOrderData(E_GET_ORDER_MANNER.推送);
+                ThirdOrderFactory.GetInstance(E_THIRD_DEVELOPER.calvavex).GetAndHandleOrderData(E_GET_ORDER_MANNER.推送);
             }
             else if (msg.Contains("ZaiHuiNewOrder:"))
             {

@@ -122,6 +122,9 @@ namespace AlsaTec
                 case E_PAY_TYPE.推广券:
                     payManner = new QianDan();
                     break;
+                case E_PAY_TYPE.积分:
+                    payManner = new JiFenPay();
+                    break;
                 case E_PAY_TYPE.口碑实收:
                     payManner = new KouBei();
                     break;

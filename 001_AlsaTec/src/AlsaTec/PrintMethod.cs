@@ -554,6 +554,11 @@ namespace AlsaTec
             }
         }
 
+        public void generateJieZhangDan(string orderid)
+        {
+            generateJieZhangDan(orderid, false, false, false, false);
+        }
+
         /// <summary>
         /// 获得结账单的打印数据
         /// </summary>

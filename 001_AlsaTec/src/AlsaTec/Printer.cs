@@ -1,4 +1,3 @@
-using Interface;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
@@ -98,7 +97,7 @@ namespace AlsaTec
             {
                 // int.Parse throws if a BasePrinter row holds a non-numeric PrinterType, so one
                 // bad row makes this method throw rather than return false.
-                if (int.Parse(row["PrinterType"].ToString()) == (int)E_PRINTERTYPE.条码打印) { exist = true; break; }
+                if (int.Parse(row["PrinterType"].ToString()) == (int)E_PRINTER_TYPE.标签打印机) { exist = true; break; }
             }
             return exist;
         }
@@ -454,6 +453,7 @@ namespace AlsaTec
             if (object.Equals(null, printer)) return;
 
             int c = 1;
+            if (data.printerState != printer.printState) OnPrintStatusChanged();
             // The loop repeats until the stored state matches the printer's current state. Only
             // failed updates count toward the limit of three, and a successful update ends the
             // loop by syncing data.printerState.

@@ -74,7 +74,7 @@ namespace AlsaTec
             try
             {
 
-                InitSettingForm init = new InitSettingForm();
+                InitDataBaseForm init = new InitDataBaseForm();
                 // The PID is written before the settings form runs, so a second launch during
                 // setup already finds this instance.
                 INIOperationClass.INIWriteValue(Application.StartupPath + "\\process.ini", "PList", "Main", Process.GetCurrentProcess().Id.ToString() ?? "");
@@ -139,7 +139,7 @@ namespace AlsaTec
                         HandleResult handleResult = Common.ToObject<HandleResult>(rtnStr.value.ToString());
                         if (handleResult.completeSuccess())
                         {
-                            InitSettingForm f = new InitSettingForm();
+                            InitDataBaseForm f = new InitDataBaseForm();
                             f.ShowDialog();
                         }
                         return;
@@ -176,7 +176,7 @@ namespace AlsaTec
             foreach (Process pp in Process.GetProcesses())
             {
                 // Kills only the first matching process.
-                if ((pp.MainWindowTitle.Contains("菜嬷嬷餐饮管理系统")) || (pp.Id == processid))
+                if (((pp.MainWindowTitle ?? "").Contains("菜嬷嬷餐饮管理系统")) || (pp.Id == processid))
                 {
                     //强制关闭当前AlsaTec客户端
                     #region 关闭程序
@@ -260,7 +260,8 @@ namespace AlsaTec
                 // early.
                 if (string.Equals(pro.ProcessName, Process.GetCurrentProcess().ProcessName))
                 {
-                    if (pro.MainWindowTitle.Contains(processName) || pro.Id == pid)
+                    // Mono gives a null title for a process without a window.
+                    if ((pro.MainWindowTitle ?? "").Contains(processName) || pro.Id == pid)
                         count++;
                 }
             }

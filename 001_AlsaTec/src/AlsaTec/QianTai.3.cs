@@ -4,9 +4,7 @@ using System.Data;
 using Newtonsoft.Json;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
-using Com.Dalvedex.BLL;
 using Com.Dalvedex.Data;
-using Com.Dalvedex.ExtentModel;
 
 namespace AlsaTec
 {

@@ -27,7 +27,7 @@ namespace AlsaTec
                     string dishID = escapeSqlValue(dish["DishID"].ToString());
                     string sql1 = "Update OrderGuQing SET DishNumber = DishNumber - " + num.ToString() + ",UpdateTime='" + nowtime + "' WHERE DishID = '" + dishID + "' AND GQStartTime <= '" + nowtime + "' AND GQEndTime >= '" + nowtime + "' AND DishNumber >= " + num.ToString();
                     string sql2 = "Update OrderGuQing SET DishNumber = 0, UpdateTime = '" + nowtime + "' WHERE DishID = '" + dishID + "' AND GQStartTime <= '" + nowtime + "' AND GQEndTime >= '" + nowtime + "' AND DishNumber < 0";
-                    if (DataManager.Instance.executeBatch(cmd, sql1, sql2))
+                    if (DataManager.Instance.executeBatch(cmd, new string[] { sql1, sql2 }))
                         log += dish["DishName"]?.ToString() + "沽清扣除" + num.ToString() + dish["UnitName"]?.ToString();
                 }
                 catch (Exception ex)
@@ -47,7 +47,7 @@ namespace AlsaTec
                         string dishID = escapeSqlValue(dish["DishID"].ToString());
                         string sql1 = "Update OrderGuQing SET DishNumber = DishNumber - " + packageNum.ToString() + ", UpdateTime = '" + nowtime + "' WHERE DishID = '" + dishID + "' AND GQStartTime <= '" + nowtime + "' AND GQEndTime >= '" + nowtime + "' AND DishNumber >= " + packageNum.ToString();
                         string sql2 = "Update OrderGuQing SET DishNumber = 0, UpdateTime = '" + nowtime + "' WHERE DishID = '" + dishID + "' AND GQStartTime <= '" + nowtime + "' AND GQEndTime >= '" + nowtime + "' AND DishNumber < 0";
-                        if (DataManager.Instance.executeBatch(cmd, sql1, sql2))
+                        if (DataManager.Instance.executeBatch(cmd, new string[] { sql1, sql2 }))
                             log += dish["DishName"]?.ToString() + "(套餐)沽清扣除" + packageNum.ToString() + dish["UnitName"]?.ToString();
                     }
                     catch (Exception ex)
@@ -359,9 +359,9 @@ namespace AlsaTec
                 rtn.errorInfo = "未找到指定菜品";
                 return rtn;
             }
-            E_SYSTEM_RIGHT opRight = E_SYSTEM_RIGHT.GRTC;
+            E_SYSTEM_RIGHT opRight = E_SYSTEM_RIGHT.退菜品;
             if (Common.convertToBool(dish["IsCommodity"]))
-                opRight = E_SYSTEM_RIGHT.WLTC;
+                opRight = E_SYSTEM_RIGHT.退商品;
             if (string.IsNullOrEmpty(Common.getStoreID()) || !QianTai.hasRight(opID, int.Parse(Common.getStoreID()), opRight))
             {
                 rtn.errorInfo = "您没有【" + opRight.ToString() + "】权限";
@@ -426,7 +426,7 @@ namespace AlsaTec
 
                 try
                 {
-                    if (JavaScriptInterop.Instance.executeBatchSpecial(cmd,strUpdate1,strUpdate2)
+                    if (JavaScriptInterop.Instance.executeBatchSpecial(cmd, new string[] { strUpdate1, strUpdate2 })
                          && calculateOrder(cmd,dish["OrderID"].ToString(),false))
                     {
                         tran.Commit();

@@ -1,4 +1,3 @@
-using AopSdk.Response;
 using AlsaTec.Interface;
 using Com.Dalvedex.Data;
 using Newtonsoft.Json.Linq;

@@ -5,11 +5,9 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using AlsaTec;
 using Com.Dalvedex.Data;
-using Interface;
 using System.Drawing.Imaging;
 using System.ServiceModel;
 using Microsoft.AspNet.SignalR.Client;
-using ThoughtWorks.QRCode.Codec.Data;
 
 namespace AlsaTec
 {

@@ -7,13 +7,9 @@ using System.Media;
 using Com.Dalvedex.Data;
 using System.Runtime.Serialization.Json;
 
-using DalneVan;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using F = FastReport;
 using AlsaTec.API;
-using Com.Study.Vcard;
-using Interface;
 
 namespace AlsaTec
 {

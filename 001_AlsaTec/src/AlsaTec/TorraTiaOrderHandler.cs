@@ -47,7 +47,7 @@ namespace AlsaTec
                 HandleResult hr = Common.ToObject<HandleResult>(jsonStr);
                 if (hr.completeSuccess())
                 {
-                    object[] orderDatas = hr.Data as object[];
+                    object[] orderDatas = JsonData.ToArray(hr.Data);
                     if (object.Equals(null, orderDatas) || orderDatas.Length == 0) return 0;
                     rtn = orderDatas.Length;
 

@@ -10,8 +10,6 @@ using AlsaTec.Comparison;
 using System.Windows.Forms;
 using AlsaTec.FaceCapture;
 using Newtonsoft.Json;
-using Interface;
-using AlsaTec.Order;
 
 namespace AlsaTec
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Jayrock.Json;
-using Jayrock.Json.Conversion;
 using System.Xml;
 using System.Web;
 using Newtonsoft.Json;

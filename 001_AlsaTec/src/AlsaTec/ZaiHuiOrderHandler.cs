@@ -171,7 +171,7 @@ namespace AlsaTec
                 HandleResult handleResult = Common.ToObject<HandleResult>(jsonStr);
                 if (handleResult.completeSuccess())
                 {
-                    object[] datas = handleResult.Data as object[];// 订单数量
+                    object[] datas = JsonData.ToArray(handleResult.Data);// 订单数量
                     if (Equals(null, datas) || datas.Length == 0)
                     {
                         return 0;
@@ -217,7 +217,7 @@ namespace AlsaTec
                 HandleResult handleResult = Common.ToObject<HandleResult>(jsonStr);
                 if (handleResult.completeSuccess())
                 {
-                    object[] datas = handleResult.Data as object[];
+                    object[] datas = JsonData.ToArray(handleResult.Data);
                     if (Equals(null, datas) || datas.Length == 0)
                     {
                         return;

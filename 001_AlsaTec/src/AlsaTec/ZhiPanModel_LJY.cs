@@ -5,7 +5,6 @@ using System.Configuration;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
-using RM.Library;
 namespace AlsaTec
 {
     public class ComSet

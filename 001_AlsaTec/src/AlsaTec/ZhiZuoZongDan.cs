@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.Web.Script.Serialization;
-using AlsaTec.printer;
 using Newtonsoft.Json;
 
 namespace AlsaTec

@@ -31,12 +31,12 @@ namespace HelpTools
         //查询
         private void btn_Query_Click(object sender, EventArgs e)
         {
-            string deviceactor = ConfigurationManager.AppSettings["deviceactor"].ToString();
+            string deviceactor = M1CardClient.Manage.Common.getLocalSettings("deviceactor", "0");
             // Widens the picked days to whole days. The queries compare with strict > and <, so
             // orders stamped exactly 00:00:00 or 23:59:59 are left out.
             string begintime = DateTime.Parse(dt_Begin.Text).ToString("yyyy-MM-dd") + " 00:00:00";//开始时间
             string endtime = DateTime.Parse(dt_End.Text).ToString("yyyy-MM-dd") + " 23:59:59";//结束时间
-            string defaulturl = ConfigurationManager.AppSettings["defaulturl"].ToString();
+            string defaulturl = M1CardClient.Manage.Common.getLocalSettings("defaulturl", "http://server.example");
             // deviceactor picks the store: "0" is the local SQLite file and "1" is the SQL Server
             // context. Any other value only shows a message.
             if (deviceactor.Equals("0")) { initsqlite(begintime, endtime, defaulturl); }
@@ -174,7 +174,7 @@ namespace HelpTools
         //清空历史
         private void btn_Setup_Click(object sender, EventArgs e)
         {
-            string deviceactor = ConfigurationManager.AppSettings["deviceactor"].ToString();
+            string deviceactor = M1CardClient.Manage.Common.getLocalSettings("deviceactor", "0");
             if (deviceactor.Equals("0")) { delsqlite(); }
             else if (deviceactor.Equals("1")) { delsqlserver(); }
             else { MessageBox.Show("参数设置有误"); }

@@ -63,7 +63,7 @@ namespace HelpTools
                 }
                 else
                 {
-                    Comparison.DataComparison dataComparison = new Comparison.DataComparison();
+                    AlsaTec.Comparison.DataComparison dataComparison = new AlsaTec.Comparison.DataComparison();
                     this.Invoke(new MethodInvoker(() =>
                     {
                         progressBar1.Maximum = currList.Count;

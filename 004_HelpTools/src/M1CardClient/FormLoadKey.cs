@@ -98,7 +98,6 @@ namespace M1CardClient
             parent.m1Card.secKeyList = new List<Model.M1CardKey>();
             parent.m1Card.secKeyList.Clear();
             parent.m1Card.secKeyList.Add(new Model.M1CardKey() { key = txtSec0.Text, IsHex = checkHex0.Checked });
-            parent.m1Card.secKeyList.Add(new Model.M1CardKey() { key = txtSec0.Text, IsHex = checkHex0.Checked });
             parent.m1Card.secKeyList.Add(new Model.M1CardKey() { key = txtSec1.Text, IsHex = checkHex1.Checked });
             parent.m1Card.secKeyList.Add(new Model.M1CardKey() { key = txtSec2.Text, IsHex = checkHex2.Checked });
             parent.m1Card.secKeyList.Add(new Model.M1CardKey() { key = txtSec3.Text, IsHex = checkHex3.Checked });

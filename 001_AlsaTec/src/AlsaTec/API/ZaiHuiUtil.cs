@@ -15,6 +15,10 @@ namespace AlsaTec.API
     public class ZaiHuiUtil
     {
         public enum E_REQUEST_TYPE { GET = 0, POST = 1, DELETE = 2 , PATCH = 3}
+        /// <summary>
+        /// 再惠支付的优惠类型（支付记录的DiscountType）
+        /// </summary>
+        public enum E_DISCOUNT_TYPE { 商家券优惠 = 1 }
 
         /// <summary>
         /// Chosen once when the type is first used; changing the runtime environment later does not

@@ -1,4 +1,3 @@
-using Interface.Comparison;
 using System;
 
 namespace AlsaTec.Comparison

@@ -133,6 +133,10 @@ namespace AlsaTec.Comparison
 
                
             }
+            finally
+            {
+                if (webresponse != null) webresponse.Close();
+            }
         }
 
         /// <summary>

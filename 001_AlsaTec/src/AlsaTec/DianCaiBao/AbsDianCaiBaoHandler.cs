@@ -4,8 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using DotNetBrowser;
-using AopSdk;
 using Newtonsoft.Json;
 
 namespace AlsaTec.DianCaiBao

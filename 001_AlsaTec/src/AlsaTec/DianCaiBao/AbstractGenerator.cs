@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AlsaTec.DbAccess;
-using AlsaTec.DianCaiBaoInterface;
 using System.Data;
 using System.Data.SqlClient;
 

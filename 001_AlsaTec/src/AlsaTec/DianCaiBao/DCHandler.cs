@@ -5,7 +5,6 @@ using System.Data;
 using Newtonsoft.Json;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
-using AlsaTec.Tool;
 namespace AlsaTec.DianCaiBao
 {
     /// <summary>

@@ -402,7 +402,7 @@ namespace AlsaTec.DianCaiBao
                         if (flag && flag2)
                         {
                             //执行口碑实时推送
-                            KouBeiAfterPayManager.Instance.JudgeAndSyncOrder(orderId);
+                            KouBeiAfterPayManager.Instance.JudgeAndSyncOrder(orderId, false);
 
                             //打退菜通知单
                             PrintMethod pm = new PrintMethod(cmd);
@@ -458,7 +458,7 @@ namespace AlsaTec.DianCaiBao
         {
             string sql1 = "SELECT * from SysGroupUser where UID = '" + user.UID + "'";
             System.Data.DataTable dt = DataManager.Instance.executeQueryReturnTable(sql1, null);
-            return QianTai.hasRight(Common.ToDictionary(dt.Rows[0]), isCommodity ? QianTai.E_SYSTEM_RIGHT.商品退单 : QianTai.E_SYSTEM_RIGHT.菜品退菜);
+            return QianTai.hasRight(Common.ToDictionary(dt.Rows[0]), isCommodity ? QianTai.E_SYSTEM_RIGHT.退商品 : QianTai.E_SYSTEM_RIGHT.退菜品);
         }
     }
 

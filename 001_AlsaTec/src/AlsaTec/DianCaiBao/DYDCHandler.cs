@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using AlsaTec.Tool;
 namespace AlsaTec.DianCaiBao
 {
     /// <summary>

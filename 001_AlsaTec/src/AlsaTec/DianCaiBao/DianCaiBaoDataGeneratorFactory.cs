@@ -1,6 +1,4 @@
 using System;
-using AlsaTec.DbAccess;
-using AlsaTec.DianCaiBaoInterface;
 
 namespace AlsaTec.DianCaiBao
 {

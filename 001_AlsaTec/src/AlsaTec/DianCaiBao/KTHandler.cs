@@ -173,8 +173,8 @@ namespace AlsaTec.DianCaiBao
                 var OrderZhuoTaiJson = Common.ToJsonString(OrderZhuoTai);
 
                 string retMsg;
-                var isSuccess = QianTai.KaiTai(Entity.FromDictionary<OrderInfo>(OrderInfo),
-                    Entity.FromDictionary<OrderZhuoTai>(OrderZhuoTai), out retMsg,isPreOrdain ? preOrdainInfo["UID"].ToString() : "");
+                var isSuccess = QianTai.KaiTai(Entity.FromDictionary<Com.Dalvedex.Data.OrderInfo>(OrderInfo),
+                    Entity.FromDictionary<Com.Dalvedex.Data.OrderZhuoTai>(OrderZhuoTai), out retMsg,isPreOrdain ? preOrdainInfo["UID"].ToString() : "");
                 if (isSuccess)
                 {
                     WriteLine(zhuoTaiTable.Rows[0]["ZTName"].ToString() + "(" + ZhuoTaiCode + ")开餐台成功！", userReq[1]);

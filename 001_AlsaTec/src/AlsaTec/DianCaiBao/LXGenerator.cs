@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using AlsaTec.DbAccess;
 using System.Windows.Forms; 
 using System.IO;
 using System.Data;

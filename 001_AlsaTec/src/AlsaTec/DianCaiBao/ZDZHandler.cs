@@ -158,7 +158,7 @@ namespace AlsaTec.DianCaiBao
 
                             JavaScriptSerializer jsl = new JavaScriptSerializer();
                             string jslstr = jsl.Serialize(odata);
-                            DataManager.Instance.insertTable(cmd, "OrderZheKou", jslstr);
+                            DataManager.Instance.insertTable(cmd, "OrderZheKou", new string[] { jslstr });
                         }
                         else
                         {

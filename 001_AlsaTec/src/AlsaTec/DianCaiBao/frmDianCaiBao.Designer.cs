@@ -25,7 +25,7 @@ namespace AlsaTec.DianCaiBao
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmDianCaiBao));
+            System.ComponentModel.ComponentResourceManager resources = new DianCaiBaoResourceManager();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.txtMessage = new System.Windows.Forms.TextBox();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();

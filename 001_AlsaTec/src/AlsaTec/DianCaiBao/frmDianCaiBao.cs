@@ -9,16 +9,7 @@ using System.Diagnostics;
 using System.Web;
 using System.ServiceModel;
 
-using AlsaTec.DianCaiBao.Diancan;
-using AlsaTec.DianCaiBao.History;
-using AlsaTec.DianCaiBao.Other;
-using AlsaTec.DianCaiBao.Diancan.Bl;
-using AlsaTec.DianCaiBao.Diancan.Lixiang;
-using AlsaTec.DianCaiBao.Diancan.Context;
-using AlsaTec.DianCaiBao.Diancan.Printer.Inter;
-using AlsaTec.DianCaiBao.eFoodies;
 using Newtonsoft.Json.Linq;
-using AlsaTec.DianCaiBao.Util;
 using AlsaTec.DianCaiBao.KYJ;
 using Newtonsoft.Json;
 
@@ -27,13 +18,25 @@ namespace AlsaTec.DianCaiBao
     public partial class frmDianCaiBao : Form, ICallBack
     {
         [DllImport("user32.dll", EntryPoint = "PostMessage")]
-        public static extern bool PostMessage(IntPtr hWnd, int Msg, int wParam, int lParam);
+        private static extern bool PostMessageWin32(IntPtr hWnd, int Msg, int wParam, int lParam);
+
+        // The bridge programs and window messages between processes exist only on Windows: elsewhere
+        // nothing is posted, and ShellExecute answers as for a missing program (2, file not found).
+        public static bool PostMessage(IntPtr hWnd, int Msg, int wParam, int lParam)
+        {
+            return Environment.OSVersion.Platform == PlatformID.Win32NT && PostMessageWin32(hWnd, Msg, wParam, lParam);
+        }
+
+        public static int ShellExecute(IntPtr hwnd, string lpOperation, string lpFile, string lpParameters, string lpDirectory, int nShowCmd)
+        {
+            return Environment.OSVersion.Platform == PlatformID.Win32NT ? ShellExecuteWin32(hwnd, lpOperation, lpFile, lpParameters, lpDirectory, nShowCmd) : 2;
+        }
 
         /// <summary>  
         /// 帮助打开文件如html文件，可执行文件等  
         /// </summary>  
-        [DllImport("Shell32.dll")]
-        public static extern int ShellExecute(
+        [DllImport("Shell32.dll", EntryPoint = "ShellExecute")]
+        private static extern int ShellExecuteWin32(
                 IntPtr hwnd,
                 string lpOperation,
                 string lpFile,

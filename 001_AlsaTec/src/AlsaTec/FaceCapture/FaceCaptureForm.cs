@@ -9,7 +9,6 @@ using System.Threading;
 using System.Net.Sockets;
 using System.Text;
 using System.Timers;
-using Containt;
 
 namespace AlsaTec.FaceCapture
 {

@@ -1,5 +1,4 @@
 using Com.Dalvedex.Data;
-using CommonCs;
 using System;
 using System.Collections;
 using System.Collections.Generic;

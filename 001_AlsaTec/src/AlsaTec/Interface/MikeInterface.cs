@@ -1,4 +1,3 @@
-using Interface;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -225,8 +224,8 @@ namespace AlsaTec.Interface
                 String sqlStr = "";
                 try
                 {
-                    MikeOrder mo = Common.ToObject<MikeOrder>(jsonStr);
-                    List<MikeBillDish> dishes = Common.ToObject<List<MikeBillDish>>(mo.Dishes);
+                    CaiPuOrder mo = Common.ToObject<CaiPuOrder>(jsonStr);
+                    List<CaiPuBillDish> dishes = Common.ToObject<List<CaiPuBillDish>>(mo.Dishes);
                     UserID = Common.getCurrentUserID();
                     StoreID = Common.getStoreID();
 
@@ -288,9 +287,9 @@ namespace AlsaTec.Interface
                     string timeNowStr = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss");
                     queryStr = " select * from OrderGuQing where ('" + timeNowStr + "' between GQStartTime and GQEndTime) ";
                     DataTable gudt = JavaScriptInterop.Instance.executeQueryReturnTable(queryStr, null);        //获取估清信息
-                    List<MikeFailOrderDish> failorderdish = new List<MikeFailOrderDish>();
+                    List<CaiPuFailOrderDish> failorderdish = new List<CaiPuFailOrderDish>();
 
-                    foreach (MikeBillDish mike_dish in dishes)
+                    foreach (CaiPuBillDish mike_dish in dishes)
                     {
                         TotalSum = 0;
                         #region 判断估清数量足不足
@@ -308,7 +307,7 @@ namespace AlsaTec.Interface
                                 {
                                     isbreak = true;
                                     //存储了估清信息
-                                    MikeFailOrderDish failmigoodsdish = new MikeFailOrderDish();
+                                    CaiPuFailOrderDish failmigoodsdish = new CaiPuFailOrderDish();
                                     failmigoodsdish.DishID = gudishid;
                                     failmigoodsdish.BillDishID = goodsDishId;
                                     failmigoodsdish.ErrorMessage = "菜品已估清";
@@ -317,7 +316,7 @@ namespace AlsaTec.Interface
                                 else if (gunum < Convert.ToDecimal(mike_dish.Amount))
                                 {
                                     isbreak = true;
-                                    MikeFailOrderDish failmigoodsdish = new MikeFailOrderDish();
+                                    CaiPuFailOrderDish failmigoodsdish = new CaiPuFailOrderDish();
                                     failmigoodsdish.DishID = gudishid;
                                     failmigoodsdish.BillDishID = goodsDishId;
                                     failmigoodsdish.ErrorMessage = "下单数量大于估清数量，目前还剩" + gunum.ToString() + mike_dish.Unit;
@@ -335,20 +334,20 @@ namespace AlsaTec.Interface
 
                         OrderZhuoTaiDishOrder = OrderZhuoTaiDishOrder + 1;
                         String IsPackage = "0";
-                        List<MikeOrderSetMealDish> setMealList = Common.ToObject<List<MikeOrderSetMealDish>>(mike_dish.SetMealDish);
+                        List<CaiPuOrderSetMealDish> setMealList = Common.ToObject<List<CaiPuOrderSetMealDish>>(mike_dish.SetMealDish);
                         //判断当前菜品是不是套餐--如果套餐不为空，则是一个套餐
                         if (!object.Equals(setMealList, null))
                             IsPackage = "1";
                         //当前菜品的做法
-                        List<MikeDishZuoFa> zfList = Common.ToObject<List<MikeDishZuoFa>>(mike_dish.ZuoFaList);
+                        List<CaiPuDishZuoFa> zfList = Common.ToObject<List<CaiPuDishZuoFa>>(mike_dish.ZuoFaList);
                         //当前菜品的口味
-                        List<MikeDishKouWei> kwList = Common.ToObject<List<MikeDishKouWei>>(mike_dish.KouWeiList);
+                        List<CaiPuDishKouWei> kwList = Common.ToObject<List<CaiPuDishKouWei>>(mike_dish.KouWeiList);
                         //插入做法  口味
                         String zuofaIds = "";
                         String zuofaNames = "";
                         if (!object.Equals(zfList, null))
                         {
-                            foreach (MikeDishZuoFa zf in zfList) {
+                            foreach (CaiPuDishZuoFa zf in zfList) {
                                 if (zuofaIds.Equals(""))
                                 {
                                     zuofaIds = zuofaIds + zf.ZuoFaID;
@@ -365,7 +364,7 @@ namespace AlsaTec.Interface
                         String kouweiNames = "";
                         if (!object.Equals(kwList, null))
                         {
-                            foreach (MikeDishKouWei kw in kwList) {
+                            foreach (CaiPuDishKouWei kw in kwList) {
                                 if (kouweiIds.Equals(""))
                                 {
                                     kouweiIds = kouweiIds + kw.KouWeiID;
@@ -425,16 +424,16 @@ namespace AlsaTec.Interface
                         //如果是套餐
                         int SetMealDishOrder = 0;
                         if (!object.Equals(setMealList, null)) {
-                            foreach (MikeOrderSetMealDish setMealDish in setMealList) {
+                            foreach (CaiPuOrderSetMealDish setMealDish in setMealList) {
                                 SetMealDishOrder++;
                                 //套餐的做法和口味，是同一个菜品相同
-                                List<MikeDishZuoFa> _zfList = Common.ToObject<List<MikeDishZuoFa>>(mike_dish.ZuoFaList);
-                                List<MikeDishKouWei> _kwList = Common.ToObject<List<MikeDishKouWei>>(mike_dish.KouWeiList);
+                                List<CaiPuDishZuoFa> _zfList = Common.ToObject<List<CaiPuDishZuoFa>>(mike_dish.ZuoFaList);
+                                List<CaiPuDishKouWei> _kwList = Common.ToObject<List<CaiPuDishKouWei>>(mike_dish.KouWeiList);
                                 String _zuofaIds = "";
                                 String _zuofaNames = "";
                                 if (!object.Equals(_zfList, null))
                                 {
-                                    foreach (MikeDishZuoFa _zf in _zfList)
+                                    foreach (CaiPuDishZuoFa _zf in _zfList)
                                     {
                                         _zuofaIds =_zuofaIds + _zf.ZuoFaID + ",";
                                         _zuofaNames =_zuofaNames + _zf.Name + ",";
@@ -444,7 +443,7 @@ namespace AlsaTec.Interface
                                 String _kouweiNames = "";
                                 if (!object.Equals(_kwList, null))
                                 {
-                                    foreach (MikeDishKouWei _kw in _kwList)
+                                    foreach (CaiPuDishKouWei _kw in _kwList)
                                     {
                                         _kouweiIds =_kouweiIds + _kw.KouWeiID + ",";
                                         _kouweiNames =_kouweiNames + _kw.Name + ",";
@@ -653,11 +652,11 @@ namespace AlsaTec.Interface
                         disrow["SetMealDishes"] = SqlLiteHelper.DateTableToJson(setdt, false);
                     }
                     dt.Rows[0]["BillDishes"] = SqlLiteHelper.DateTableToJson(dishdt, false);
-                    ResultDate result = new ResultDate();
-                    result.ResultType = "1";
-                    result.Message = "";
-                    result.TableList = SqlLiteHelper.DateTableToJson(dt, false);
-                    return Common.ToJsonString(result);
+                    ResultDate billResult = new ResultDate();
+                    billResult.ResultType = "1";
+                    billResult.Message = "";
+                    billResult.TableList = SqlLiteHelper.DateTableToJson(dt, false);
+                    return Common.ToJsonString(billResult);
                 }
             }
             catch (Exception e)

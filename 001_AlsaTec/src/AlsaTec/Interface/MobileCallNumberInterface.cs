@@ -1,4 +1,3 @@
-using Aop.Api.Response;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -6,7 +5,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Threading;
-using Interface;
 
 namespace AlsaTec.Interface
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using Com.Dalvedex.Data;
-using Com.Dalvedex.Data.Common;
 using Newtonsoft.Json;
-using ElsaRoPOSPrint.DanJu;
 using Newtonsoft.Json.Linq;
 
 namespace AlsaTec.Interface

@@ -7,17 +7,9 @@ using System.Security.Cryptography;
 using System.Runtime.InteropServices;
 using System.Web;
 using Newtonsoft.Json.Linq;
-using Aop.Api;
-using Aop.Api.Domain;
-using Aop.Api.Request;
-using Aop.Api.Response;
 using System.Management;
 using System.Net.NetworkInformation;
-using DotNetBrowser;
-using Apache.NMS.ActiveMQ;
-using Apache.NMS;
 using Microsoft.AspNet.SignalR.Client;
-using DotNetBrowser.WinForms;
 using Microsoft.AspNet.SignalR.Client.Transports;
 using System.Runtime.Serialization.Formatters.Binary;
 

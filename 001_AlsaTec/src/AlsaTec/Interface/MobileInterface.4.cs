@@ -10,7 +10,6 @@ using System.Linq;
 using System.Media;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using AlsaTec.PrintModle;
 using System.Collections.Concurrent;
 
 namespace AlsaTec.Interface

@@ -4,15 +4,10 @@ using System.Linq;
 using System.Data;
 using Newtonsoft.Json;
 using System.Windows.Forms;
-using Dalvedex.DAO;
-using Dalvedex.BO;
-using Dalvedex.BLL;
 using System.Data.SqlClient;
 using Com.Dalvedex.Data;
 using Newtonsoft.Json.Linq;
 using System.Data.SQLite;
-using Com.Dalvedex.Data.DAO;
-using DotNetBrowser.Browser.Events;
 namespace AlsaTec.Interface
 {
     public partial class MobileInterface

@@ -1,4 +1,3 @@
-using AlipayAPI.Business;
 using AlsaTec;
 using Newtonsoft.Json;
 using System;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DotNetBrowser;
 using System.Windows.Forms;
 
 using System.Data;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Runtime.InteropServices;
 using System.Web.Script.Serialization;
-using System.Yinsh.DataModel;
-using System.Yinsh.Printer;
 
 namespace AlsaTec.Interface
 {

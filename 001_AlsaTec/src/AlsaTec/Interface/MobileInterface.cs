@@ -827,15 +827,10 @@ namespace AlsaTec.Interface
                 dt.Rows[0]["IsEnterPayQueue"] = "0";
             }
 
-            dt.Rows[0]["GuQingInfo"] = GetNowGuQingCaiPin("");
+            dt.Rows[0]["GuQingInfo"] = FlowInterface.Instance.GetNowGuQingCaiPin("");
 
             return Common.ToJsonString(Common.ToDictionary(dt.Rows[0]));
         }
         #endregion
-
-        private static string EscapeSqlValue(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
     }
 }

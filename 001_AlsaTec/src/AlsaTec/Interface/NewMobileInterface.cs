@@ -6,7 +6,6 @@ using System.Xml;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Com.Dalvedex.Entity;
 
 namespace AlsaTec.Interface
 {

@@ -566,7 +566,7 @@ namespace AlsaTec.OEMForm
             this.keyBoardButton1.FlatAppearance.MouseOverBackColor = System.Drawing.Color.Transparent;
             this.keyBoardButton1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.keyBoardButton1.fontBrush = System.Drawing.Color.FromArgb(((int)(((byte)(179)))), ((int)(((byte)(179)))), ((int)(((byte)(180)))));
-            this.keyBoardButton1.fontSize = 24F;
+            this.keyBoardButton1.fontSize = 24;
             this.keyBoardButton1.IsRound = true;
             this.keyBoardButton1.IsUpper = false;
             this.keyBoardButton1.KeyName = "╳";

@@ -7,7 +7,6 @@ using AlsaTec.ShouYin.customerControl;
 using System.Drawing.Drawing2D;
 using System.Data.SQLite;
 using System.IO;
-using AlsaTec.BasicData;
 using System.Net;
 
 namespace AlsaTec.OEMForm

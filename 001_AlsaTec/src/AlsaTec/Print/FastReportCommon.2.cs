@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Windows.Forms;
 using System.Drawing.Printing;
-using Interface;
+using ReportManager;
 
 namespace AlsaTec.Print
 {
@@ -16,7 +16,7 @@ namespace AlsaTec.Print
     /// named DataTables that the "结账单" FastReport template binds to by table and column name.
     /// Renaming a table or column here breaks the template without any compile error.
     /// </summary>
-    public class FastReportCommon : DanJu
+    public partial class FastReportCommon : DanJu
     {
         /// <summary>
         /// 结账单 FastReport

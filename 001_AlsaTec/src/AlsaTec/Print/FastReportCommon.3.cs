@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using Interface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Print;
-using RM.ReportEngine;
 using System.Drawing.Printing;
+using ReportManager;
 
 namespace AlsaTec.Print
 {
@@ -17,7 +15,7 @@ namespace AlsaTec.Print
     /// report template. It relies on DanJu for printing, the print counter, card-number masking and
     /// pay-method checks.
     /// </summary>
-    public class FastReportCommon : DanJu
+    public partial class FastReportCommon : DanJu
     {
 
         /// <summary>
@@ -527,7 +525,7 @@ namespace AlsaTec.Print
                                 dr1[1] = "* " + packageDishRow["DishName2"].ToString();
 
                                 //2015-07-17 菜品菜量小数位数报表显示
-                                string sfxswdwxszh = Common.getSystemConfig("IsShowPrecisionForWeightUnit", "0");
+                                sfxswdwxszh = Common.getSystemConfig("IsShowPrecisionForWeightUnit", "0");
                                 if (sfxswdwxszh.Equals("1"))
                                     dr1[2] = Common.decimalFormatter(Convert.ToDecimal(packageDishRow["DishNum"]), 3);
                                 else

@@ -1,4 +1,3 @@
-using Interface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

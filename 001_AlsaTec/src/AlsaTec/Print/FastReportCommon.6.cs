@@ -5,7 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 namespace AlsaTec.Print
 {
-    public class FastReportCommon: DanJu
+    public partial class FastReportCommon: DanJu
     {
         private string basePath = System.IO.Directory.GetCurrentDirectory();
 

@@ -1,23 +1,7 @@
-using AopSdk;
-using AlsaTec.Business.Simulate.Business;
-using AlsaTec.LLPay.proxy;
-using AlsaTec.LLPay.utils;
-using AlsaTec.NewBusiness.Job;
-using AlsaTec.NewBusiness.Model;
-using AlsaTec.util;
-using GalreTor.Alipay;
-using GalreTor.Alipay.F2F;
-using GalreTor.Alipay.F2F.Model;
-using GalreTor.Common;
-using GalreTor.Common.Signal;
-using GalreTor.WPF.PayManager.Launch;
-using Interface;
-using Leo.Tcp;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 using RM.Interop.ReportMachine;
-using RM.ReportEngine;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -28,8 +12,6 @@ using System.Net.NetworkInformation;
 using System.Runtime.Serialization.Json;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 
 namespace AlsaTec.Print
 {

@@ -17,7 +17,7 @@ namespace AlsaTec.ShouYin
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormCardPay));
+            System.ComponentModel.ComponentResourceManager resources = new AlsaTec.DianCaiBao.DianCaiBaoResourceManager();
             this.lableTitle = new System.Windows.Forms.Label();
             this.txtCardNo = new System.Windows.Forms.TextBox();
             this.txtMoney = new System.Windows.Forms.TextBox();

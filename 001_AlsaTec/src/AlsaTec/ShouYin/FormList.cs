@@ -111,8 +111,11 @@ namespace AlsaTec.ShouYin
             dataGrid.Columns.Add("TotalMoney", "金额");
             dataGrid.Columns.Add("AddTime", "挂单时间");
             // This link column must stay at index 4, because CellClick tests ColumnIndex 4.
-            DataGridViewLinkColumn column = new DataGridViewLinkColumn { HeaderText = "提单", LinkColor = Color.Red, VisitedLinkColor = Color.Red };
+            // The link colours are set once the column is in the grid (Mono's setters need the grid).
+            DataGridViewLinkColumn column = new DataGridViewLinkColumn { HeaderText = "提单" };
             dataGrid.Columns.Add(column);
+            column.LinkColor = Color.Red;
+            column.VisitedLinkColor = Color.Red;
             dataGrid.Columns.Add("UID","UID");
             dataGrid.Columns.Add("StoreID", "门店号");
             dataGrid.Columns[0].Width = 100;
@@ -168,7 +171,7 @@ namespace AlsaTec.ShouYin
                     // Held orders are looked up by the UID of the clicked row; single quotes are
                     // doubled so the UID stays inside the SQL string literal. If nothing comes
                     // back, a message is shown and the dialog stays open.
-                    var dt = ShouYinManages.getEntityList("OrderInfo", "Memo='挂单' and uid='" + coupons[e.RowIndex]["UID"].ToString().Replace("'", "''") + "'", "AddTime  asc");
+                    var dt = ShouYinManages.getEntityList("OrderInfo", "Memo='G' and uid='" + coupons[e.RowIndex]["UID"].ToString().Replace("'", "''") + "'", "AddTime  asc");
                     if (object.Equals(null, dt) || dt.Count < 1)
                     {
                         JavaScriptInterop.Instance.showMsg("您没有可以提取的订单订单！");

@@ -17,7 +17,7 @@ namespace AlsaTec.ShouYin
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormMobilePay));
+            System.ComponentModel.ComponentResourceManager resources = new AlsaTec.DianCaiBao.DianCaiBaoResourceManager();
             this.lableTitle = new System.Windows.Forms.Label();
             this.txtNum = new System.Windows.Forms.TextBox();
             this.labelMoney = new System.Windows.Forms.Label();

@@ -579,7 +579,7 @@ namespace AlsaTec.ShouYin
                                 {
                                     if (!ShouYinManages.hasRightBaseUser(Common.getCurrentUser(), "快餐退菜"))
                                     {
-                                        FormZheKouRight formZKR = new FormZheKouRight("快餐退菜");
+                                        FormZheKouRight formZKR = new FormZheKouRight("快餐退菜", "");
                                         formZKR.ShowDialog(this);
                                         if (formZKR.DialogResult != System.Windows.Forms.DialogResult.OK) return;
                                     }
@@ -628,6 +628,8 @@ namespace AlsaTec.ShouYin
                                     if (ShouYinManages.guaDan(dishesC.orderInfo["UID"].ToString()))
                                     {
                                         string curtaikahaotemp = Common.getLocalSettings("curtaikahao", "0");
+                                        // The setting may be cached blank by an earlier read without a default.
+                                        if (string.IsNullOrWhiteSpace(curtaikahaotemp)) curtaikahaotemp = "0";
                                         setTaiKaHao(curtaikahaotemp);
                                         bottomC.RefreshTiDanButton();
                                         JavaScriptInterop.Instance.clearKXFP();

@@ -65,8 +65,8 @@ namespace AlsaTec.ShouYin
                 MessageBox.Show(strerr + ",无法再应用折扣【" + zkName + "】", "提示", MessageBoxButtons.OK);
                 return;
             }
-            // In this branch nothing is applied here. Only FormZheKouRight returning OK lets the
-            // picker return OK.
+            // Without the discount right, FormZheKouRight must return OK before the discount is
+            // applied below.
             if (!ShouYinManages.hasZheKouRightBaseUser(ZheKouUID))
             {
                 FormZheKouRight fzkr = new FormZheKouRight("折扣权限【" + zkName.Split(',')[0] + "】", ZheKouUID, null, null);
@@ -76,7 +76,6 @@ namespace AlsaTec.ShouYin
                     return;
                 }
             }
-            else
             {
                 //直接应用折扣
                 Dictionary<string, object> zk = ShouYinManages.GetZheKou(ZheKouUID);

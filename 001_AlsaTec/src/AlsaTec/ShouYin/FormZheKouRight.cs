@@ -1,6 +1,5 @@
 using AlsaTec.ShouYin.customerControl;
 using AlsaTec.ShouYin.userControl;
-using RM.ReportEngine;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -116,7 +115,7 @@ namespace AlsaTec.ShouYin
                 return;
             }
 
-            if (!RSAEncrypt.EncryptString(groupUserList[0]["Password"].ToString()).Equals(txtPassWord.Text))
+            if (!groupUserList[0]["Password"].ToString().Equals(RSAEncrypt.EncryptString(txtPassWord.Text)))
             {
                 MessageBox.Show("用户密码不正确！", "提示", MessageBoxButtons.OK);
                 return;
@@ -134,7 +133,7 @@ namespace AlsaTec.ShouYin
             bool haveRight = false;
             if (!string.IsNullOrWhiteSpace(zhekouID))
             {
-                haveRight = ShouYinManages.hasZheKouRightBaseUser(zhekouID);
+                haveRight = ShouYinManages.hasZheKouRightBaseUser(zhekouID, groupUser);
             }
             else
                 haveRight = shouQuan(groupUser);
@@ -197,6 +196,7 @@ namespace AlsaTec.ShouYin
                 MessageBox.Show("读取卡号不成功！", "提示", MessageBoxButtons.OK);
                 return;
             }
+            shouQuanBaseCard(shouQuanID);
         }
 
         /// <summary>

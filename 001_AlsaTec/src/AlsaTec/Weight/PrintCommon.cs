@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using AlsaTec.Calculate;
-using AlsaTec.Common;
-using AlsaTec.Printer;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Collections.Specialized;

@@ -1,5 +1,3 @@
-using AlsaTec.Calculate;
-
 namespace AlsaTec.Weight
 {
     public delegate void ChangedHandler(object sender, object v);

@@ -1,6 +1,5 @@
 using System;
 using System.Configuration;
-using AlsaTec.Common;
 
 namespace AlsaTec.Weight
 {

@@ -1,4 +1,4 @@
-using HelpTools.Model;
+using AlsaTec.Comparison;
 using System;
 using System.Collections.Generic;
 

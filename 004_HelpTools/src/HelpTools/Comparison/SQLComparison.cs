@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using HelpTools.Model;
+using AlsaTec.Comparison;
 using System.Data;
 
 namespace HelpTools.Comparison

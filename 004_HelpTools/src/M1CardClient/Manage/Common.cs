@@ -1,4 +1,5 @@
 using HelpTools;
+using HandleResult = AlsaTec.HandleResult;
 using M1CardClient.Model;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -922,11 +923,11 @@ namespace M1CardClient.Manage
         public static string getLocalSettings(string name, string defaultValue)
         {
             string result = defaultValue;
-            if (File.Exists("AlsaTec.exe.config"))
+            if (File.Exists("AlsaTec.exe.Config"))
             {
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;
-                xml.Load("AlsaTec.exe.config");
+                xml.Load("AlsaTec.exe.Config");
 
                 XmlElement root = xml.DocumentElement;
 
@@ -957,7 +958,7 @@ namespace M1CardClient.Manage
             {
                 XmlDocument xml = new XmlDocument();
                 xml.XmlResolver = null;
-                string filePath = "AlsaTec.exe.config";
+                string filePath = "AlsaTec.exe.Config";
                 if (File.Exists(filePath))
                 {
                     //IO操作可能会出现异常，加载失败时重试
@@ -1061,40 +1062,4 @@ namespace M1CardClient.Manage
         public String childCallback { get; set; }
     }
 
-    /// <summary>
-    /// 微信处理结果类
-    /// </summary>
-    public class HandleResult
-    {
-        /// <summary>
-        /// 结果编码，0表示成功；1~n表示异常或者错误
-        /// </summary>
-        public int ResultCode { get; set; }
-
-        public string Message { get; set; }
-
-        /// <summary>
-        /// 返回值
-        /// </summary>
-        public object Data { get; set; }
-
-        public HandleResult()
-        {
-            ResultCode = 1;
-            Message = "";
-            Data = "";
-        }
-
-        public HandleResult(bool result, string message, object data)
-        {
-            ResultCode = (result) ? 0 : 1;
-            Message = message;
-            Data = data;
-        }
-
-        public bool completeSuccess()
-        {
-            return (this.ResultCode == 0);
-        }
-    }
 }

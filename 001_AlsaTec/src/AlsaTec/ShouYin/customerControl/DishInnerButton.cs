@@ -7,16 +7,6 @@ using System.Windows.Forms;
 namespace AlsaTec.ShouYin.customerControl
 {
     /// <summary>
-    /// Kind of inner option; only 配料 shows a price under its name.
-    /// </summary>
-    public enum DishInnerType
-    {
-        品牌类余,
-        配料,
-        按顺序,
-    }
-
-    /// <summary>
     /// Option or paging button; InnerName "下一页" and "上一页" draw chevrons instead of text.
     /// </summary>
     public class DishInnerButton : System.Windows.Forms.Button

@@ -17,7 +17,7 @@ namespace AlsaTec.ShouYin.userControl
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(JieSuanControl));
+            System.ComponentModel.ComponentResourceManager resources = new AlsaTec.DianCaiBao.DianCaiBaoResourceManager();
             this.txtKeyBoard = new System.Windows.Forms.TextBox();
             this.btnSelect = new System.Windows.Forms.PictureBox();
             this.txtShouQian = new System.Windows.Forms.TextBox();

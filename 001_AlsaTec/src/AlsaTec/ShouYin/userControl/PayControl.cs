@@ -81,26 +81,4 @@ namespace AlsaTec.ShouYin.userControl
             pay(PayType.会员卡);
         }
     }
-
-
-    /// <summary>
-    /// Values are numbered from 0 in declaration order, so inserting one renumbers every later
-    /// member.
-    /// </summary>
-    public enum PayType
-    {
-        现金,
-        平账,
-        支付宝,
-        微支付,
-        优惠卷,
-        银行卡,
-        会员卡,
-        赠送,
-        欠账,
-        联通优惠,
-        联通积分,
-        微信消费金,
-        更多
-    }
 }

@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using AlsaTec.ShouYin.customerControl;
-using AlsaTec.ShouYin.busi.entity;
 using Newtonsoft.Json;
-using RM.DataProvider;
 
 
 namespace AlsaTec.ShouYin.userControl

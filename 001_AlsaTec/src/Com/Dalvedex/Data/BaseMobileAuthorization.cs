@@ -1,4 +1,3 @@
-using Com.Dalvedex.Interface;
 using System;
 
 namespace Com.Dalvedex.Data

@@ -1,5 +1,4 @@
 using System;
-using Com.Dalvedex.Interface;
 
 namespace Com.Dalvedex.Data
 {

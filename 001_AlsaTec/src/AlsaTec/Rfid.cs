@@ -1,6 +1,6 @@
 using System;
 
-namespace M1CardClient.Model
+namespace AlsaTec
 {
     public class Rfid
     {

@@ -12,7 +12,7 @@ using System.Collections;
 using System.Linq;
 using System.Xml;
 
-namespace HelpTools
+namespace AlsaTec
 {
     public class DataManager
     {
@@ -33,7 +33,7 @@ namespace HelpTools
         {
             get
             {
-                return getLocalSettings("deviceactor", "0").Equals("1");
+                return Settings.GetLocalSetting<string>("deviceactor", "0").Equals("1");
             }
         }
         public void ChangeSql(ref string strSql)
@@ -74,9 +74,12 @@ namespace HelpTools
         }
 
         private ConcurrentQueue<IDbConnection> DbConnections = new ConcurrentQueue<IDbConnection>();
+        // 页面事务(beginTrans): 提交或回退前, 所有调用共用这一个连接
+        private IDbConnection transConn;
         public IDbConnection GetConnection()
         {
             {
+                if (transConn != null) return transConn;
                 if (!DbConnections.IsEmpty)
                 {
                     IDbConnection conn = null;
@@ -130,7 +133,7 @@ namespace HelpTools
         {
             lock (DbConnections)
             {
-                if (!object.Equals(conn, null))
+                if (!object.Equals(conn, null) && conn != transConn)
                     DbConnections.Enqueue(conn);
 
             }
@@ -417,7 +420,7 @@ namespace HelpTools
             }
         }
         //带参数的查询
-        public DataTable executeQueryReturnTable(string strSql, dynamic args)
+        public DataTable executeQueryReturnTable(string strSql, dynamic args = null)
         {
             DateTime dtime = DateTime.Now;
             lock (getLockedDataObject())
@@ -441,7 +444,12 @@ namespace HelpTools
                 }
             }
         }
-        public DataTable executeQuery(IDbCommand cmd, string strSql, dynamic args)
+        //查询结果转成 JSON 数组(页面和接口用)
+        public string executeQuery(string strSql, dynamic args)
+        {
+            return SqlLiteHelper.DateTableToJson(executeQueryReturnTable(strSql, args));
+        }
+        public DataTable executeQuery(IDbCommand cmd, string strSql, dynamic args = null)
         {
             try
             {
@@ -808,6 +816,37 @@ namespace HelpTools
             if (!Equals(null, trans))
                 trans.Rollback();
         }
+        public void beginTrans()
+        {
+            lock (getLockedDataObject())
+            {
+                IDbConnection conn = GetConnection();
+                if (ExecuteNonQuery(conn.CreateCommand(), "BEGIN TRANSACTION")) transConn = conn;
+                else CloseConnection(conn);
+            }
+        }
+        public void commitTrans() { endTrans("COMMIT"); }
+        public void rollBackTrans() { endTrans("ROLLBACK"); }
+        private void endTrans(string strSql)
+        {
+            lock (getLockedDataObject())
+            {
+                IDbConnection conn = transConn;
+                if (conn == null) return;
+                transConn = null;
+                ExecuteNonQuery(conn.CreateCommand(), strSql);
+                CloseConnection(conn);
+            }
+        }
+        public T GetEntity<T>(string tableName, string where) where T : new()
+        {
+            DataTable dt = executeQueryReturnTable("SELECT * FROM " + tableName + " WHERE " + where);
+            return !Equals(null, dt) && dt.Rows.Count > 0 ? EntityTool.ToEntity<T>(dt.Rows[0]) : default(T);
+        }
+        public string DateTableToJson(DataTable dt)
+        {
+            return SqlLiteHelper.DateTableToJson(dt);
+        }
         public static List<string> GetAllDB(string strConn)
         {
             List<string> list = new List<string>();
@@ -843,51 +882,11 @@ namespace HelpTools
         }
         SQLiteConnection GetSQLiteConnection()
         {
-            string dbPath = Application.StartupPath + "\\CanYin.db";
-            if (!File.Exists(dbPath))
-                return null;
-            else
-            {
-                SQLiteConnection conn = new SQLiteConnection();
-                SQLiteConnectionStringBuilder sb = new SQLiteConnectionStringBuilder();
-                sb.DataSource = dbPath;
-                sb.JournalMode = (SQLiteJournalModeEnum.Wal);
-                conn.ConnectionString = sb.ToString();
-                conn.Open();
-                return conn;
-            }
+            return SqlLiteHelper.GetConnection();
         }
         SqlConnection GetSQLServerConnection()
         {
-            string cn = getLocalSettings("dbconnection", "");
-            SqlConnection conn = new SqlConnection(cn);
-            conn.Open();
-            return conn;
-        }
-
-
-        public static string getLocalSettings(string name, string defaultValue)
-        {
-            string res = defaultValue;
-            if (File.Exists("AlsaTec.exe.config"))
-            {
-                XmlDocument doc = new XmlDocument();
-                doc.XmlResolver = null;
-                doc.Load("AlsaTec.exe.config");
-                XmlElement root = doc.DocumentElement;
-
-                XmlNode xn = root.SelectSingleNode("appSettings/add[@key='" + name + "']");
-                if (!object.Equals(xn, null))
-                {
-                    res = xn.Attributes["value"].Value;
-
-                    if (!string.IsNullOrEmpty(res))
-                    {
-                        res = res.TrimEnd(new char[] { '/' });
-                    }
-                }
-            }
-            return res;
+            return MSSqlHelper.GetConnection();
         }
     }
 }
