@@ -487,7 +487,7 @@ namespace AlsaTec
 
                         if (!string.IsNullOrWhiteSpace(hResult.Data.ToString()))
                         {
-                            object[] files = hResult.Data as object[];
+                            object[] files = JsonData.ToArray(hResult.Data);  // Mono gives an ArrayList for a JSON array
                             SortedList<string, KXImageFile> newFiles = new SortedList<string, KXImageFile>();
                             foreach (object file in files)
                             {
