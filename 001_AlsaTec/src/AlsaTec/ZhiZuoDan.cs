@@ -93,17 +93,17 @@ namespace AlsaTec
         /// </summary>
         public string generate(string orderzhuotaiid, List<Dictionary<string, object>> orderDishList, List<Dictionary<string, object>> orderPackageDishList)
         {
-            DataTable dtOrderZhuoTai = executeQuery("SELECT * FROM OrderZhuoTai WHERE UID='" + (orderzhuotaiid ?? "").Replace("'", "''") + "'", null);
+            DataTable dtOrderZhuoTai = executeQuery("SELECT * FROM OrderZhuoTai WHERE UID=?", new object[] { orderzhuotaiid ?? "" });
             if (dtOrderZhuoTai.Rows.Count <= 0) return "";
             DataRow orderZhuoTai = dtOrderZhuoTai.Rows[0];
-            DataTable dtOrder = executeQuery("SELECT * FROM OrderInfo WHERE UID='" + orderZhuoTai["OrderID"].ToString().Replace("'", "''") + "'", null);
+            DataTable dtOrder = executeQuery("SELECT * FROM OrderInfo WHERE UID=?", new object[] { orderZhuoTai["OrderID"].ToString() });
             if (dtOrder.Rows.Count <= 0) return "";
 
             string zhuoTaiName = orderZhuoTai["ZhuoTaiName"].ToString().Trim();
             string peopleNum = orderZhuoTai["ZTPeopleNum"].ToString();
             string ordercode = getValue(dtOrder, "OrderCode");
             string orderdesc = getValue(dtOrder, "OrderDesc").Trim();
-            string tmlcName = param.showTMLC ? getValue(executeQuery("SELECT BaseTingMianLouCeng.TMLCName FROM BaseZhuoTai INNER JOIN BaseTingMianLouCeng ON BaseZhuoTai.TMLCID = BaseTingMianLouCeng.UID WHERE BaseZhuoTai.UID='" + orderZhuoTai["ZhuoTaiID"].ToString().Replace("'", "''") + "'", null), "TMLCName") : "";
+            string tmlcName = param.showTMLC ? getValue(executeQuery("SELECT BaseTingMianLouCeng.TMLCName FROM BaseZhuoTai INNER JOIN BaseTingMianLouCeng ON BaseZhuoTai.TMLCID = BaseTingMianLouCeng.UID WHERE BaseZhuoTai.UID=?", new object[] { orderZhuoTai["ZhuoTaiID"].ToString() }), "TMLCName") : "";
             DataTable dtZengSong = param.showZengSongReson ? getDishZengSongReson(orderDishList) : new DataTable();
 
             List<Dictionary<string, object>> dishList = getMainDishList(orderDishList);

@@ -376,7 +376,7 @@ namespace AlsaTec.ShouYin
         /// </summary>
         public static void getPeiCai(string parentID, decimal parentNum, out string names, out decimal money, out string key)
         {
-            List<Dictionary<string, object>> list = getEntityList("OrderZhuoTaiDish", "ParentID = '" + parentID.Replace("'", "''") + "'", "AddTime");
+            List<Dictionary<string, object>> list = Common.ToDictionaryList(query("SELECT * FROM OrderZhuoTaiDish WHERE ParentID = ? ORDER BY AddTime", parentID));
             names = string.Join(",", list.Select(x => x["DishName"].ToString() + "×" + Common.parseFormattedFloatNum(Math.Abs(dec(x["DishNum"])))));
             key = string.Join(",", list.Select(x => x["DishID"].ToString()));
             money = list.Count == 0 ? 0 : QianTai.getPeiCaiMoney(new Dictionary<string, object> { { "UID", parentID }, { "DishNum", parentNum } });
@@ -703,7 +703,7 @@ namespace AlsaTec.ShouYin
             decimal remain = dec(yanQuanData["usecount"]);
             decimal money = 0;
             List<string> lines = new List<string>();
-            foreach (Dictionary<string, object> line in getEntityList("OrderZhuoTaiDish", "DishID='" + yanQuanData["value"].ToString().Replace("'", "''") + "' AND OrderID = '" + orderInfo["UID"].ToString().Replace("'", "''") + "' AND IFNULL(Memo7,'') = '' AND IFNULL(ParentID,'') = ''", "AddTime"))
+            foreach (Dictionary<string, object> line in Common.ToDictionaryList(query("SELECT * FROM OrderZhuoTaiDish WHERE DishID = ? AND OrderID = ? AND IFNULL(Memo7,'') = '' AND IFNULL(ParentID,'') = '' ORDER BY AddTime", yanQuanData["value"], orderInfo["UID"])))
             {
                 if (remain <= 0) break;
                 decimal n = Math.Min(remain, dec(line["DishNum"]));
