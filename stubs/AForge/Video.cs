@@ -9,8 +9,6 @@ namespace AForge.Video
 {
     public interface IVideoSource
     {
-        string Source { get; }
-        bool IsRunning { get; }
         void Start();
         void SignalToStop();
         void WaitForStop();
@@ -26,13 +24,8 @@ namespace AForge.Video.DirectShow
 
     public class FilterInfo
     {
-        public FilterInfo(string monikerString)
-        {
-            MonikerString = monikerString;
-            Name = monikerString;
-        }
-        public string Name { get; private set; }
-        public string MonikerString { get; private set; }
+        public string Name { get; }
+        public string MonikerString { get; }
     }
 
     /// <summary>DirectShow filters of a category: none here.</summary>
@@ -48,18 +41,13 @@ namespace AForge.Video.DirectShow
 
     public class VideoCaptureDevice : AForge.Video.IVideoSource
     {
-        public VideoCaptureDevice(string deviceMoniker)
-        {
-            Source = deviceMoniker;
-        }
-        public string Source { get; private set; }
-        public bool IsRunning { get; private set; }
+        public VideoCaptureDevice(string deviceMoniker) { }
         /// <summary>No device answers here, so it reports no capabilities.</summary>
         public VideoCapabilities[] VideoCapabilities { get { return new VideoCapabilities[0]; } }
         public VideoCapabilities VideoResolution { get; set; }
-        public void Start() { IsRunning = true; }
-        public void SignalToStop() { IsRunning = false; }
-        public void WaitForStop() { IsRunning = false; }
+        public void Start() { }
+        public void SignalToStop() { }
+        public void WaitForStop() { }
     }
 }
 

@@ -19,7 +19,6 @@ namespace Aop.Api
         public string SubCode { get; set; }
         public string SubMsg { get; set; }
         public string Body { get; set; }
-        public bool IsError { get { return !string.IsNullOrEmpty(SubCode); } }
     }
 
     public interface IAopRequest<T> where T : AopResponse

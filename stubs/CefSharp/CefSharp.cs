@@ -1,6 +1,5 @@
 // Stand-in for CefSharp (the Chromium browser control of the AlsaTec pages), which cannot be had
-// here. It renders nothing: the control keeps the objects registered for the page (RegisterJsObject),
-// so the page's calls can be made on them, records the scripts the program sends to the page, and
+// here. It renders nothing: the control records the scripts the program sends to the page and
 // reports a load as finished when an address is loaded. Only the members AlsaTec calls.
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,7 @@ using System.Windows.Forms;
 
 namespace CefSharp
 {
-    public enum LogSeverity { Default, Verbose, Info, Warning, Error, Disable = 99 }
+    public enum LogSeverity { Disable = 99 }
 
     public class CefSettings
     {
@@ -41,32 +40,17 @@ namespace CefSharp
         public bool FileAccessFromFileUrlsAllowed { get; set; }
     }
 
-    public class FrameLoadEndEventArgs : EventArgs
-    {
-        public FrameLoadEndEventArgs(string url) { Url = url; }
-        public string Url { get; private set; }
-    }
+    public class FrameLoadEndEventArgs : EventArgs { }
 
     public interface IWebBrowser
     {
-        string Address { get; }
         void Load(string url);
     }
 
     public interface IContextMenuParams { }
 
-    public interface IMenuHandler
-    {
-        bool OnBeforeContextMenu(IWebBrowser browser, IContextMenuParams parameters);
-    }
-
-    public interface IJsDialogHandler
-    {
-        bool OnJSAlert(IWebBrowser browser, string url, string message);
-        bool OnJSConfirm(IWebBrowser browser, string url, string message, out bool retval);
-        bool OnJSPrompt(IWebBrowser browser, string url, string message, string defaultValue, out bool retval, out string result);
-        bool OnJSBeforeUnload(IWebBrowser browser, string message, bool isReload, out bool allowUnload);
-    }
+    public interface IMenuHandler { }
+    public interface IJsDialogHandler { }
 
     public interface IDownloadHandler { }
 }
@@ -75,8 +59,6 @@ namespace CefSharp.WinForms
 {
     public class ChromiumWebBrowser : Control, IWebBrowser
     {
-        /// <summary>Objects registered for the page, by the name the page calls them with.</summary>
-        public readonly Dictionary<string, object> JsObjects = new Dictionary<string, object>();
         /// <summary>Scripts the program sent to the page ("javascript:..." loads and ExecuteScriptAsync).</summary>
         public readonly List<string> Scripts = new List<string>();
 
@@ -89,10 +71,7 @@ namespace CefSharp.WinForms
         public IDownloadHandler DownloadHandler { get; set; }
         public event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
 
-        public void RegisterJsObject(string name, object objectToBind)
-        {
-            JsObjects[name] = objectToBind;
-        }
+        public void RegisterJsObject(string name, object objectToBind) { }
 
         public void Load(string url)
         {
@@ -102,7 +81,7 @@ namespace CefSharp.WinForms
                 return;
             }
             Address = url;
-            if (FrameLoadEnd != null) FrameLoadEnd(this, new FrameLoadEndEventArgs(url));
+            if (FrameLoadEnd != null) FrameLoadEnd(this, new FrameLoadEndEventArgs());
         }
 
         public void ExecuteScriptAsync(string script)

@@ -4,31 +4,15 @@ using System.Collections.Generic;
 
 namespace Dalvedex.Interface
 {
-    public interface I_PRODUCT
-    {
-        string productid { get; set; }
-        string productName { get; set; }
-        string unitPrice { get; set; }
-        string count { get; set; }
-        string total { get; set; }
-    }
+    public interface I_PRODUCT { }
 
     public interface I_PAY_ORDER
     {
         string amount { get; set; }
         string trans { get; set; }
-        string channel { get; set; }
-        string equipment { get; set; }
-        string tmlType { get; set; }
     }
 
-    public interface I_CASHIER_INFO
-    {
-        string softFactory { get; set; }
-        string version { get; set; }
-        string os { get; set; }
-        string factory { get; set; }
-    }
+    public interface I_CASHIER_INFO { }
 
     /// <summary>ShangYunHui payment terminal (implemented by ShyPayCore.dll).</summary>
     public interface I_SYH

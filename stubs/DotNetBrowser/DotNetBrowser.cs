@@ -1,10 +1,7 @@
 // Stand-in for DotNetBrowser 1.x (the Chromium browser control used with browsertype 1), which cannot
-// be had here. It renders nothing: the objects the program sets on the page's window (native) are
-// kept, so the page's calls can be made on them, the scripts sent to the page are recorded, and
-// loading an address creates the script context and reports the document as loaded. Only the members
-// AlsaTec calls.
+// be had here. It renders nothing: loading an address creates the script context and reports the
+// document as loaded. Only the members AlsaTec calls.
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using DotNetBrowser.Events;
 
@@ -16,7 +13,7 @@ namespace DotNetBrowser.Events
 
 namespace DotNetBrowser
 {
-    public enum BrowserType { HEAVYWEIGHT, LIGHTWEIGHT }
+    public enum BrowserType { HEAVYWEIGHT }
     public enum CloseStatus { OK, CANCEL }
 
     public static class BrowserPreferences
@@ -42,8 +39,7 @@ namespace DotNetBrowser
 
     public class JSObject
     {
-        public readonly Dictionary<string, object> Properties = new Dictionary<string, object>();
-        public bool SetProperty(string name, object value) { Properties[name] = value; return true; }
+        public bool SetProperty(string name, object value) { return true; }
     }
 
     public class JSValue
@@ -55,11 +51,6 @@ namespace DotNetBrowser
 
     public class Browser
     {
-        /// <summary>The page's window object: what the program set on it (native).</summary>
-        public readonly JSObject Window = new JSObject();
-        /// <summary>Scripts the program sent to the page.</summary>
-        public readonly List<string> Scripts = new List<string>();
-
         public string URL { get; private set; }
         public DialogHandler DialogHandler { get; set; }
         public DownloadHandler DownloadHandler { get; set; }
@@ -79,14 +70,11 @@ namespace DotNetBrowser
         public void Reload() { LoadURL(URL); }
         public void ReloadIgnoringCache() { if (URL != null) Reload(); }
 
-        public void ExecuteJavaScript(string script)
-        {
-            lock (Scripts) Scripts.Add(script);
-        }
+        public void ExecuteJavaScript(string script) { }
 
         public JSValue ExecuteJavaScriptAndReturnValue(string script)
         {
-            return new JSValue(script == "window" ? Window : new JSObject());
+            return new JSValue(new JSObject());
         }
     }
 
@@ -103,18 +91,7 @@ namespace DotNetBrowser
     public class ColorChooserParams : DialogParams { }
     public class CertificatesDialogParams : DialogParams { }
 
-    public interface DialogHandler
-    {
-        void OnAlert(DialogParams parameters);
-        CloseStatus OnBeforeUnload(UnloadDialogParams parameters);
-        CloseStatus OnConfirmation(DialogParams parameters);
-        CloseStatus OnFileChooser(FileChooserParams parameters);
-        CloseStatus OnPrompt(PromptDialogParams parameters);
-        CloseStatus OnReloadPostData(ReloadPostDataParams parameters);
-        CloseStatus OnColorChooser(ColorChooserParams parameters);
-        CloseStatus OnSelectCertificate(CertificatesDialogParams parameters);
-    }
-
+    public interface DialogHandler { }
     public interface DownloadHandler { }
     public interface ContextMenuHandler { }
 }
@@ -131,9 +108,7 @@ namespace DotNetBrowser.WinForms
     public class WinFormsDefaultDialogHandler : DialogHandler
     {
         public WinFormsDefaultDialogHandler(Control control) { }
-        public void OnAlert(DialogParams parameters) { }
         public CloseStatus OnBeforeUnload(UnloadDialogParams parameters) { return CloseStatus.OK; }
-        public CloseStatus OnConfirmation(DialogParams parameters) { return CloseStatus.OK; }
         public CloseStatus OnFileChooser(FileChooserParams parameters) { return CloseStatus.CANCEL; }
         public CloseStatus OnPrompt(PromptDialogParams parameters) { return CloseStatus.CANCEL; }
         public CloseStatus OnReloadPostData(ReloadPostDataParams parameters) { return CloseStatus.OK; }

@@ -1,6 +1,5 @@
 // Stand-in for FastReport (Report, EnvironmentSettings): the members AlsaTec calls. The report engine
-// is a renderer that does not exist here; the stand-in loads the template text, keeps the data it is
-// given and renders nothing.
+// is a renderer that does not exist here; the stand-in loads the template text and renders nothing.
 using System.Data;
 using System.IO;
 
@@ -16,17 +15,13 @@ namespace FastReport
     {
         public PrintSettings PrintSettings { get; } = new PrintSettings();
         public string Template { get; private set; }
-        public DataSet Data { get; private set; }
 
         public void Load(string fileName)
         {
             Template = File.ReadAllText(fileName);
         }
 
-        public void RegisterData(DataSet data)
-        {
-            Data = data;
-        }
+        public void RegisterData(DataSet data) { }
 
         public void Print() { }
         public void Show(bool modal) { }

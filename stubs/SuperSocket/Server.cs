@@ -23,10 +23,7 @@ namespace SuperSocket.Common
 
 namespace SuperSocket.SocketBase.Protocol
 {
-    public interface IRequestInfo
-    {
-        string Key { get; }
-    }
+    public interface IRequestInfo { }
 
     /// <summary>Cuts one request off the front of the received bytes; used is 0 while more bytes are needed.</summary>
     public interface IReceiveFilter<TRequestInfo> where TRequestInfo : IRequestInfo

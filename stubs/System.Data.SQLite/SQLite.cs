@@ -9,9 +9,9 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.SQLite
 {
-    public enum SQLiteJournalModeEnum { Default = -1, Delete = 0, Persist = 1, Off = 2, Truncate = 3, Memory = 4, Wal = 5 }
+    public enum SQLiteJournalModeEnum { Default = -1, Wal = 5 }
 
-    public enum SynchronizationModes { Normal = 0, Full = 1, Off = 2 }
+    public enum SynchronizationModes { Normal = 0 }
 
     public class SQLiteConnectionStringBuilder : DbConnectionStringBuilder
     {
@@ -20,7 +20,6 @@ namespace System.Data.SQLite
 
         public string DataSource { get { return Get("Data Source"); } set { this["Data Source"] = value; } }
         public string Password { get { return Get("Password"); } set { this["Password"] = value; } }
-        public int Version { get { return int.Parse(Get("Version") ?? "3"); } set { this["Version"] = value; } }
         public bool Pooling { get { return Get("Pooling") == "True"; } set { this["Pooling"] = value; } }
         public bool FailIfMissing { get { return Get("FailIfMissing") == "True"; } set { this["FailIfMissing"] = value; } }
         public bool ForeignKeys { get { return Get("Foreign Keys") == "True"; } set { this["Foreign Keys"] = value; } }
@@ -114,7 +113,6 @@ namespace System.Data.SQLite
         public new SQLiteCommand CreateCommand() { return new SQLiteCommand(this); }
         protected override DbCommand CreateDbCommand() { return CreateCommand(); }
 
-        public new SQLiteTransaction BeginTransaction() { return new SQLiteTransaction(this, Inner.BeginTransaction()); }
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
             return new SQLiteTransaction(this, Inner.BeginTransaction(isolationLevel));
@@ -156,12 +154,8 @@ namespace System.Data.SQLite
         private SQLiteConnection connection;
         private SQLiteTransaction transaction;
 
-        public SQLiteCommand() { }
-        public SQLiteCommand(string commandText) { CommandText = commandText; }
         public SQLiteCommand(SQLiteConnection connection) { Connection = connection; }
         public SQLiteCommand(string commandText, SQLiteConnection connection) : this(connection) { CommandText = commandText; }
-        public SQLiteCommand(string commandText, SQLiteConnection connection, SQLiteTransaction transaction)
-            : this(commandText, connection) { Transaction = transaction; }
 
         public override string CommandText { get { return Inner.CommandText; } set { Inner.CommandText = value; } }
         public override int CommandTimeout { get { return Inner.CommandTimeout; } set { Inner.CommandTimeout = value; } }
@@ -303,11 +297,6 @@ namespace System.Data.SQLite
 
     public class SQLiteDataAdapter : DbDataAdapter
     {
-        public SQLiteDataAdapter() { }
         public SQLiteDataAdapter(SQLiteCommand cmd) { SelectCommand = cmd; }
-        public SQLiteDataAdapter(string commandText, SQLiteConnection connection)
-        {
-            SelectCommand = new SQLiteCommand(commandText, connection);
-        }
     }
 }

@@ -8,6 +8,7 @@ using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using AlsaTec;
+using Com.Dalvedex.Data;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,8 +45,18 @@ namespace AlsaTec.Core.Tests
             Settings.initUrl();
         }
 
-        /// <summary>Writes a row, filling every NOT NULL column without a default that the test leaves out.</summary>
+        /// <summary>Writes a row, filling every NOT NULL column without a default that the test leaves out,
+        /// and clears the program's cache of that table as the pages do after writing base data.</summary>
         private static void Row(string table, object values)
+        {
+            var row = Filled(table, values);
+            Assert.True(DataManager.Instance.ExecuteNonQuery("INSERT INTO " + table + "(" + string.Join(",", row.Keys) + ") VALUES(" +
+                string.Join(",", row.Keys.Select(k => "?")) + ")", row.Values.ToArray()));
+            Page.clearCache(table);
+        }
+
+        /// <summary>The values given, plus every NOT NULL column without a default that the test leaves out.</summary>
+        private static Dictionary<string, object> Filled(string table, object values)
         {
             var row = values.GetType().GetProperties().ToDictionary(p => p.Name, p => p.GetValue(values));
             foreach (DataRow c in Page.executeQueryReturnTable("PRAGMA table_info(" + table + ")").Rows)
@@ -56,8 +67,7 @@ namespace AlsaTec.Core.Tests
                 row[name] = type.StartsWith("DATE") ? (object)DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss")
                     : type.Contains("CHAR") || type.Contains("TEXT") ? (object)"" : 0;
             }
-            Assert.True(DataManager.Instance.ExecuteNonQuery("INSERT INTO " + table + "(" + string.Join(",", row.Keys) + ") VALUES(" +
-                string.Join(",", row.Keys.Select(k => "?")) + ")", row.Values.ToArray()));
+            return row;
         }
 
         private static object Scalar(string sql)
@@ -81,7 +91,12 @@ namespace AlsaTec.Core.Tests
             Directory.CreateDirectory(Path.Combine(app, "Qiantai"));
             foreach (string f in Directory.GetFiles(dir).Where(f => f.EndsWith(".dll") || f.EndsWith(".exe") || f.EndsWith("AlsaTec.exe.Config")))
                 File.Copy(f, Path.Combine(app, Path.GetFileName(f)));
+            File.Copy(Path.Combine(dir, "AlsaTec.exe.Config"), Path.Combine(app, "AlsaTec.exe.config")); // the installed link, which UpgradeTool reads
             File.WriteAllText(Path.Combine(app, "Qiantai", "login.html"), "<html>login</html>");
+            Directory.CreateDirectory(Path.Combine(server.DataDir, "qiantaiweb", "ClientFile"));
+            File.WriteAllText(Path.Combine(server.DataDir, "qiantaiweb", "ClientFile", "1.0.0.zip"), ""); // the server's client is no newer
+            Func<int> versionChecks = () => { lock (server.Received) return server.Received.Count(r => r.Contains("/qiantaiweb/ClientFile/clientversion.ashx")); };
+            int checks = versionChecks();
             Process process = Process.Start(new ProcessStartInfo("mono", "AlsaTec.exe") { WorkingDirectory = app, UseShellExecute = false });
             try
             {
@@ -89,6 +104,8 @@ namespace AlsaTec.Core.Tests
                 Assert.True(SpinWait.SpinUntil(() => { try { return new WebClient().DownloadString(Settings.localPath + "/login.html") != ""; } catch (WebException) { return false; } }, 90000));
                 Assert.Equal(process.Id.ToString(), INIOperationClass.INIGetStringValue(Path.Combine(app, "process.ini"), "PList", "Main", ""));
                 Assert.True(File.Exists(Path.Combine(app, "CanYin.db")));
+                // one version check by the settings form, one by UpgradeTool.exe, which the start runs
+                Assert.True(SpinWait.SpinUntil(() => versionChecks() == checks + 2, 30000));
             }
             finally
             {
@@ -207,6 +224,40 @@ namespace AlsaTec.Core.Tests
         }
 
         [Fact]
+        public void Order_ATableIsOpenedSentSettledAndReopened()
+        {
+            Row("SysGroupUser", new { UID = "u-cash", GroupID = 1, StoreID = 1, UserID = "5001", TrueName = "收银员", Password = "" });
+            Row("BaseDish", new { UID = "dish-o", DishName = "鱼香肉丝", UnitName = "份" });
+            Row("BaseZhuoTai", new { UID = "zt-o", ZTName = "B2", Memo = "" });
+            Settings.CurrentUserCookie = "ElteLio_CurrentUser={\"UID\":\"u-cash\",\"TrueName\":\"收银员\"}";
+            try
+            {
+                string error;
+                Assert.True(QianTai.KaiTai(Entity.FromDictionary<OrderInfo>(Filled("OrderInfo", new { UID = "o-1", StoreID = 1, OrderCode = "002", AddUser = "u-cash" })),
+                    Entity.FromDictionary<OrderZhuoTai>(Filled("OrderZhuoTai", new { UID = "ozt-1", StoreID = 1, OrderID = "o-1", ZhuoTaiID = "zt-o", ZhuoTaiName = "B2", ZTPeopleNum = 2 })), out error));
+                Assert.Equal(1, Convert.ToInt32(Scalar("SELECT TableState FROM SysTableState WHERE TableID = 'zt-o'")));
+
+                Row("OrderZhuoTaiDish", new { UID = "d-o", StoreID = 1, OrderID = "o-1", OrderZhuoTaiID = "ozt-1", DishID = "dish-o", DishName = "鱼香肉丝", UnitName = "份", DishNum = 2, DishPrice = 18, DishTotalMoney = 36, DishPaidMoney = 36, DishStatusID = 0 });
+                Assert.False(QianTai.checkJieSuan("o-1", out error));
+                Assert.Equal("存在未送单菜品", error);
+                Assert.True(QianTai.SongDanAndPrint("o-1", "ozt-1", QianTai.getOrderZhuoTaiDishList("ozt-1"), QianTai.getOrderPackageDishList("ozt-1"), false, "u-cash", "收银员"));
+                Assert.Equal("36,1,2", string.Join(",", Page.executeQueryReturnTable("SELECT OrderShiJiMoney, SongDanNum, (SELECT TableState FROM SysTableState WHERE TableID = 'zt-o') FROM OrderInfo WHERE UID = 'o-1'").Rows[0].ItemArray.Select(v => Convert.ToDecimal(v).ToString("0.##"))));
+
+                Assert.False(QianTai.checkJieSuan("o-1", out error));
+                Row("OrderJieSuan", new { UID = "js-1", StoreID = 1, OrderID = "o-1", ShiShouMoney = 36, IsValid = 1 });
+                Assert.True(QianTai.checkJieSuan("o-1", out error));
+                Assert.True(QianTai.FinishOrder("o-1"));
+                Assert.Equal(Page.judgeAndCreateBanCi(), Scalar("SELECT BanCiHaoID FROM HisOrderInfo WHERE UID = 'o-1' AND OrderStatus = 1"));
+                Assert.Equal(0, Convert.ToInt32(Scalar("SELECT (SELECT COUNT(*) FROM OrderInfo WHERE UID = 'o-1') + (SELECT COUNT(*) FROM SysTableState WHERE TableID = 'zt-o')")));
+
+                Assert.True(QianTai.FanJieSuan("o-1", "客人要求", out error));
+                Assert.Equal("0,1,B2-反,客人要求", string.Join(",", Page.executeQueryReturnTable("SELECT o.OrderStatus, o.FanJieSuanNum, z.ZTName, f.OrderFanJieSuanDesc FROM OrderInfo o JOIN OrderZhuoTai t ON t.OrderID = o.UID JOIN BaseZhuoTai z ON z.UID = t.ZhuoTaiID JOIN OrderFanJieSuan f ON f.OrderID = o.UID WHERE o.UID = 'o-1'").Rows[0].ItemArray));
+                Assert.Null(Scalar("SELECT UID FROM HisOrderInfo WHERE UID = 'o-1'"));
+            }
+            finally { Settings.CurrentUserCookie = ""; }
+        }
+
+        [Fact]
         public void PageServer_ServesTheLocalPageFolderOnPortnum()
         {
             var http = new HttpServer();
@@ -238,8 +289,8 @@ namespace AlsaTec.Core.Tests
             Assert.Equal(1, Convert.ToInt32(Scalar("SELECT ErrorCount FROM RequestQueue WHERE IsSuccess = 0 AND InterfaceAddress LIKE '%missing.txt'")));
         }
 
-        [Fact]
-        public void Window_PagesOpenEachTabOnceCloseItAndLoadTheMainPage()
+        /// <summary>Runs the test with the main window open on its own UI thread, as Program.Main runs it.</summary>
+        private static void InMainWindow(Action<MainForm> test)
         {
             MainForm form = null;
             var shown = new ManualResetEvent(false);
@@ -250,33 +301,65 @@ namespace AlsaTec.Core.Tests
             try
             {
                 Assert.Same(form, FormExt.Instance);
-                Func<string> tabs = () => (string)form.Invoke(new Func<string>(() => string.Join(",",
-                    ((TabControl)form.Controls.Find("tabControl1", true)[0]).TabPages.Cast<TabPage>().Select(t => ((TabObject)t.Tag).tabType + "=" + ((TabObject)t.Tag).browser.Url))));
-                Page.addTab((int)E_TAB_TYPE.会员, "会员", "member.html");
-                Page.addTab((int)E_TAB_TYPE.会员, "会员", "member.html");
-                Page.addTab((int)E_TAB_TYPE.报表, "报表", "http://127.0.0.1:1/report.html");
-                Assert.Equal("主界面=" + Settings.localPath + "/login.html,会员=" + Settings.localPath + "/member.html,报表=http://127.0.0.1:1/report.html", tabs());
-                Page.closeTab((int)E_TAB_TYPE.会员);
-                Page.closeAllTab();
-                Assert.Equal("主界面=" + Settings.localPath + "/login.html", tabs());
-                Page.loadMainPage();
-                Assert.Equal("主界面=" + Settings.localPath + "/Main.html", tabs());
-
-                File.WriteAllText(Path.Combine(server.DataDir, "hello.txt"), "hi");
-                Page.handleGetHttp(server.Url + "/hello.txt", "loaded");
-                var page = (CefSharp.WinForms.ChromiumWebBrowser)form.Invoke(new Func<object>(() =>
-                    ((TabObject)((TabControl)form.Controls.Find("tabControl1", true)[0]).TabPages[0].Tag).browser.GetControl()));
-                Assert.True(SpinWait.SpinUntil(() => { lock (page.Scripts) return page.Scripts.Any(js => js.StartsWith("javascript:loaded(") && js.Contains("\"value\":\"hi\"")); }, 20000));
-
-                Page.showNoticeForm();
-                Assert.True((bool)form.Invoke(new Func<bool>(() => Application.OpenForms.OfType<NoticeForm>().Any(f => f.Visible))));
-                Assert.NotEqual("", Common.getLocalParamsValue("StartNoticeTime", ""));
+                test(form);
             }
             finally
             {
                 form.Invoke(new Action(form.Close));
                 ui.Join(30000);
             }
+        }
+
+        [Fact]
+        public void Window_PagesOpenEachTabOnceCloseItAndLoadTheMainPage()
+        {
+            InMainWindow(form =>
+            {
+                Func<TabObject[]> tabObjects = () => (TabObject[])form.Invoke(new Func<TabObject[]>(() =>
+                    ((TabControl)form.Controls.Find("tabControl1", true)[0]).TabPages.Cast<TabPage>().Select(t => (TabObject)t.Tag).ToArray()));
+                Func<string> tabs = () => string.Join(",", tabObjects().Select(t => t.tabType + "=" + t.browser.Url));
+                Func<int, string, bool> called = (tab, js) => SpinWait.SpinUntil(() =>
+                {
+                    var page = (CefSharp.WinForms.ChromiumWebBrowser)form.Invoke(new Func<object>(() => tabObjects()[tab].browser.GetControl()));
+                    lock (page.Scripts) return page.Scripts.Any(s => s.StartsWith("javascript:" + js + "(") && s.Contains("\"value\":\"hi\""));
+                }, 20000);
+                File.WriteAllText(Path.Combine(server.DataDir, "hello.txt"), "hi");
+
+                Page.addTab((int)E_TAB_TYPE.会员, "会员", "member.html");
+                Page.addTab((int)E_TAB_TYPE.会员, "会员", "member.html");
+                Page.addTab((int)E_TAB_TYPE.报表, "报表", "http://127.0.0.1:1/report.html");
+                Assert.Equal("主界面=" + Settings.localPath + "/login.html,会员=" + Settings.localPath + "/member.html,报表=http://127.0.0.1:1/report.html", tabs());
+                Page.handlePostHttpBaseModule(server.Url + "/hello.txt", "a=1", "posted", (int)E_TAB_TYPE.会员);
+                Assert.True(called(1, "posted"));
+                Assert.Contains("POST /hello.txt", server.Received);
+                Page.closeTab((int)E_TAB_TYPE.会员);
+                Page.closeAllTab();
+                Assert.Equal("主界面=" + Settings.localPath + "/login.html", tabs());
+                Page.loadMainPage();
+                Assert.Equal("主界面=" + Settings.localPath + "/Main.html", tabs());
+
+                Page.handleGetHttp(server.Url + "/hello.txt", "loaded");
+                Assert.True(called(0, "loaded"));
+
+                Page.showNoticeForm();
+                Assert.True((bool)form.Invoke(new Func<bool>(() => Application.OpenForms.OfType<NoticeForm>().Any(f => f.Visible))));
+                Assert.NotEqual("", Common.getLocalParamsValue("StartNoticeTime", ""));
+            });
+        }
+
+        [Fact]
+        public void Logout_ThePageEndsTheUsersLoginRecordAndForgetsTheUser()
+        {
+            Row("SysGroupUser", new { UID = "u-out", GroupID = 1, StoreID = 1, UserID = "4001", TrueName = "钱七", Password = "" });
+            Row("LoginInfo", new { UID = "li-1", UserID = "4001", Status = 1 });
+            Row("LoginInfo", new { UID = "li-2", UserID = "4002", Status = 1 });
+            InMainWindow(form =>
+            {
+                Settings.CurrentUserCookie = "ElteLio_CurrentUser={\"UID\":\"u-out\",\"TrueName\":\"钱七\"}";
+                Page.logOut("u-out");
+                Assert.False(Common.IsLogin());
+                Assert.Equal("0,1", string.Join(",", Page.executeQueryReturnTable("SELECT Status FROM LoginInfo WHERE UID LIKE 'li-%' ORDER BY UID").Rows.Cast<DataRow>().Select(r => r[0])));
+            });
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -12,13 +11,11 @@ using AlsaTec.ElectronicScale;
 using Xunit;
 
 // Scales, displays, trays, cards and cameras, called as the pages call them (JavaScriptInterop). The serial
-// scale and pole display talk to a socat pseudo-terminal pair: the test plays the device on one end. Mono 6.8's
-// SerialPort fails on a pty (it sets DTR/RTS, which ptys refuse on this kernel), so those tests rerun themselves
-// in a child runner with a small LD_PRELOAD shim that lets the modem-line ioctls pass. The native vendor drivers
+// scale and pole display talk to a socat pseudo-terminal pair, in a child runner whose SerialPort accepts a pty
+// (tests/Shared/PtyShim.cs): the test plays the device on one end. The native vendor drivers
 // (card readers, RFID trays, scale PLU sender, cameras) do not exist here: those jobs report the device cannot be opened.
 public class DeviceTests : IClassFixture<DeviceTests.Shop>
 {
-    static readonly bool Child = Environment.GetEnvironmentVariable("ALSATEC_PTY_CHILD") == "1";
     static readonly Encoding Gb = Encoding.GetEncoding("GB2312");
     static readonly string NL = Environment.NewLine;
     readonly Shop shop;
@@ -38,7 +35,7 @@ public class DeviceTests : IClassFixture<DeviceTests.Shop>
             Directory.SetCurrentDirectory(Dir);   // Settings reads AlsaTec.exe.Config from the current folder
             IntPtr h = Main.Handle;
             FormExt.Instance = Main;
-            if (Child) return;
+            if (PtyShim.Child) return;
             foreach (string f in Directory.GetFiles(Dir, "CanYin.db*")) File.Delete(f);
             Sql("INSERT INTO BaseDish (UID,TypeID,DishCode,DishName,UnitID,UnitName,SalePrice,CostMoney,WebPrice,IsEnable,ChangeWeight,AddTime,UpdateTime) VALUES ('D1','T1','00201','排骨','U','斤',48,0,48,1,1,'2024-01-01','2024-01-01')");
             Sql("INSERT INTO OrderZhuoTaiDish (UID,OrderID,DishID,DishName,UnitName,BatchID,DishNum,DishPrice,DishPaidMoney,DishTotalMoney,DishZheKouMoney,Memo1,AddTime) VALUES ('OD1','O1','D1','排骨','斤',1,2,48,90,96,6,'7','2024-01-01 12:00:00')");
@@ -99,96 +96,10 @@ public class DeviceTests : IClassFixture<DeviceTests.Shop>
 
     // ---- serial devices on a pty pair ----
 
-    /// <summary>A socat pty pair: the program opens A, the test plays the device on B.</summary>
-    class Pty : IDisposable
-    {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "alsatec-pty-" + Guid.NewGuid().ToString("N"));
-        readonly Process socat;
-        public readonly string A, B;
-        public readonly FileStream Device, Input;   // two streams: Mono's FileStream mixes its read buffer into writes
-        readonly FileStream hold;   // keeps A open between the program's closes, or socat ends on the hangup
-
-        public Pty()
-        {
-            Directory.CreateDirectory(dir);
-            A = dir + "/ttyA";
-            B = dir + "/ttyB";
-            socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + A + " pty,raw,echo=0,link=" + B) { UseShellExecute = false });
-            WaitFor(() => File.Exists(A) && File.Exists(B), "socat");
-            Device = new FileStream(B, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
-            Input = new FileStream(B, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
-            hold = new FileStream(A, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
-        }
-
-        public void Send(string frame)
-        {
-            byte[] b = Encoding.ASCII.GetBytes(frame);
-            Device.Write(b, 0, b.Length);
-            Device.Flush();
-            Thread.Sleep(200);
-        }
-
-        public void Dispose()
-        {
-            hold.Dispose();
-            Device.Dispose();
-            socat.Kill();
-            socat.WaitForExit();
-            Directory.Delete(dir, true);
-        }
-    }
-
-    /// <summary>Runs the calling test again in a child runner whose SerialPort accepts a pty (see the top).</summary>
-    static bool RunInChild(string test)
-    {
-        if (Child) return false;
-        string dir = Path.Combine(Path.GetTempPath(), "alsatec-shim-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        File.WriteAllText(dir + "/ptyshim.c", PtyShim);
-        var cc = Process.Start(new ProcessStartInfo("cc", "-shared -fPIC -o " + dir + "/ptyshim.so " + dir + "/ptyshim.c -ldl") { UseShellExecute = false });
-        cc.WaitForExit();
-        Assert.Equal(0, cc.ExitCode);
-        string runner = Environment.GetCommandLineArgs()[0];
-        string dll = new Uri(typeof(DeviceTests).Assembly.CodeBase).LocalPath;
-        var psi = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName,
-            "\"" + runner + "\" \"" + dll + "\" -noshadow -method \"DeviceTests." + test + "\"")
-        { UseShellExecute = false, RedirectStandardOutput = true };
-        psi.EnvironmentVariables["LD_PRELOAD"] = dir + "/ptyshim.so";
-        psi.EnvironmentVariables["ALSATEC_PTY_CHILD"] = "1";
-        using (var p = Process.Start(psi))
-        {
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            Directory.Delete(dir, true);
-            Assert.True(p.ExitCode == 0 && output.Contains("Failed: 0") && output.Contains("Total: 1"), output);
-        }
-        return true;
-    }
-
-    const string PtyShim = @"#define _GNU_SOURCE
-#include <dlfcn.h>
-#include <errno.h>
-#include <stdarg.h>
-#include <sys/ioctl.h>
-/* ptys have no modem lines: report none and accept setting them */
-int ioctl(int fd, unsigned long req, ...)
-{
-    static int (*real)(int, unsigned long, ...);
-    va_list ap; va_start(ap, req); void *arg = va_arg(ap, void *); va_end(ap);
-    if (!real) real = (int (*)(int, unsigned long, ...))dlsym(RTLD_NEXT, ""ioctl"");
-    int r = real(fd, req, arg);
-    if (r == -1 && errno == ENOTTY && (req == TIOCMGET || req == TIOCMSET || req == TIOCMBIS || req == TIOCMBIC)) {
-        if (req == TIOCMGET) *(int *)arg = 0;
-        return 0;
-    }
-    return r;
-}
-";
-
     [Fact]
     public void ScalesReportValueUnitAndStability()
     {
-        if (RunInChild(nameof(ScalesReportValueUnitAndStability))) return;
+        if (PtyShim.RunInChild(GetType())) return;
         using (var pty = new Pty())
         {
             Set("ebport", pty.A);
@@ -226,7 +137,7 @@ int ioctl(int fd, unsigned long req, ...)
     [Fact]
     public void PoleDisplayShowsMoneyAndClears()
     {
-        if (RunInChild(nameof(PoleDisplayShowsMoneyAndClears))) return;
+        if (PtyShim.RunInChild(GetType())) return;
         using (var pty = new Pty())
         {
             Set("usekexian", "1");

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -151,31 +151,82 @@ namespace IxneVio.Tests
             }
         }
 
+        [Fact]
+        public void LcdShowsTheTrayPageThenTheBalanceAfterPayment()
+        {
+            if (PtyShim.RunInChild(GetType())) return;
+            var rice = new DishOrder(null, new Dish { DishName = "米饭", Price = 2 });
+            var ribs = new DishOrder(null, new Dish { DishName = "红烧排骨肉块", Price = 12.5m });
+            var soup = new DishOrder(null, new Dish { DishName = "AB", Price = 3 });
+            var tray = new Tray { DishOrders = { rice, ribs, soup }, CurrentPage = { ribs, soup } };
+            using (var pty = new Pty())
+            using (var lcd = new LCDManager(pty.A, tray, tray))
+            {
+                string[] names = { "红烧排骨肉", "AB", "", "", "", "" }, prices = { "12.50", "3.00", "", "", "", "" };
+                var expected = new List<byte>();
+                for (byte i = 0; i < 6; i++)
+                    expected.AddRange(Text((byte)(i + 1), names[i]).Concat(Text((byte)(i + 33), prices[i])));
+                expected.AddRange(Text(7, "17.50").Concat(Text(8, "3")).Concat(Text(9, "2 2")).Concat(Image(2)));
+                lcd.RefreshLCD(CycleStatus.Count);
+                Assert.Equal(expected, ReadSerial(pty.Input, expected.Count));
+
+                expected = Text(11, tray.LastBalance).Concat(Text(7, "17.50")).Concat(Image(4)).ToList();
+                lcd.RefreshLCD(CycleStatus.PayComplete);
+                Assert.Equal(expected, ReadSerial(pty.Input, expected.Count));
+            }
+        }
+
         /// <summary>
-        /// Mono 6.8 cannot open a pseudo-terminal as a SerialPort (setting RTS fails with ENOTTY), so on this
-        /// machine both managers run with their port closed: the LCD logs the failed write, the card reader throws.
+        /// The reader learns of replies only through SerialPort.DataReceived, which Mono 6.8 never raises (nothing
+        /// in its System.dll calls OnDataReceived), so it cannot finish a read here even on an open port: it runs as
+        /// it does without the pty shim, its port closed, and the read throws.
         /// </summary>
         [Fact]
-        public void SerialManagersOnPtyPairRunWithTheirPortClosed()
+        public void M1ReaderOnPtyWithoutShimRunsWithItsPortClosed()
         {
-            var socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=/tmp/ixnevio_a pty,raw,echo=0,link=/tmp/ixnevio_b") { UseShellExecute = false });
-            try
+            using (var pty = new Pty())
             {
-                for (var i = 0; i < 50 && !File.Exists("/tmp/ixnevio_b"); i++)
-                    Thread.Sleep(100);
-                var lcd = new LCDManager("/tmp/ixnevio_a", null, null);
-                lcd.RefreshLCD(CycleStatus.Wait);
-                var reader = new COM1CardReaderManager("/tmp/ixnevio_b", "FFFFFFFFFFFF", 4, 0, 16);
+                var reader = new COM1CardReaderManager(pty.A, "FFFFFFFFFFFF", 4, 0, 16);
                 string id = null, data = null;
                 Assert.Throws<InvalidOperationException>(() => reader.TryReadCard(ref id, ref data));
             }
-            finally
+        }
+
+        private class Tray : IDishOrderManager, IArchon
+        {
+            public int CurrentPageNo => 1;
+            public int MaxPage => 2;
+            public List<DishOrder> DishOrders { get; } = new List<DishOrder>();
+            public ObservableCollection<DishOrder> CurrentPage { get; } = new ObservableCollection<DishOrder>();
+            public string PayMsg => "";
+            public string LastBalance => "余额87.50";
+        }
+
+        /// <summary>Screen text frame: EE B1 10, screen 0, control ID, GB2312 text, FF FC FF FF.</summary>
+        private static IEnumerable<byte> Text(byte control, string text)
+        {
+            return new byte[] { 0xEE, 0xB1, 0x10, 0, 0, 0, control }.Concat(Encoding.GetEncoding("GB2312").GetBytes(text)).Concat(new byte[] { 0xFF, 0xFC, 0xFF, 0xFF });
+        }
+
+        /// <summary>Status picture frame: EE 32, x 0, y 0, picture ID, mask 0, FF FC FF FF.</summary>
+        private static IEnumerable<byte> Image(byte picture)
+        {
+            return new byte[] { 0xEE, 0x32, 0, 0, 0, 0, 0, picture, 0, 0xFF, 0xFC, 0xFF, 0xFF };
+        }
+
+        /// <summary>Reads count bytes from the device end of the pty, or what came within five seconds.</summary>
+        private static List<byte> ReadSerial(FileStream s, int count)
+        {
+            var got = new List<byte>();
+            var reader = new Thread(() =>
             {
-                socat.Kill();
-                socat.WaitForExit();
-                File.Delete("/tmp/ixnevio_a");
-                File.Delete("/tmp/ixnevio_b");
-            }
+                int b;
+                while (got.Count < count && (b = s.ReadByte()) >= 0)
+                    lock (got) got.Add((byte)b);
+            }) { IsBackground = true };
+            reader.Start();
+            reader.Join(5000);
+            lock (got) return got.ToList();
         }
 
         private class Router : IMsgRouter

@@ -8,58 +8,34 @@ using System.Windows.Forms;
 using SQLManager;
 using Xunit;
 
-// The program reads AlsaTec.exe.Config and CanYin.db beside itself (Application.StartupPath). Until
-// 001's SqlLiteHelper.GetConnection() compiles, each test makes a small CanYin.db there itself.
-public class SQLManagerTests : IDisposable
+// The program reads AlsaTec.exe.Config (001's shipped one, copied to the output) and the CanYin.db
+// that 001's SqlLiteHelper.GetConnection() creates beside itself (Application.StartupPath).
+public class SQLManagerTests
 {
     static readonly string Dir = Application.StartupPath;
-    static readonly string Db = Path.Combine(Dir, "CanYin.db");
 
     public SQLManagerTests()
     {
-        WriteConfig("0");
-        ConnectionManager.Init();
-        if (File.Exists(Db)) File.Delete(Db);
-        Exec("CREATE TABLE SysGroupUser (UID VARCHAR(50) NOT NULL UNIQUE, UserID NVARCHAR(50) NOT NULL, Password VARCHAR(1024) NOT NULL, IsEnable BOOLEAN NOT NULL, YouMian REAL NOT NULL, AddTime DATETIME NOT NULL)");
-        Exec("CREATE TABLE BaseDish (UID VARCHAR(32) NOT NULL UNIQUE, DishName NVARCHAR(200) NOT NULL)");
-        string insert = "INSERT INTO SysGroupUser VALUES (@uid, @user, @pwd, @enable, @youmian, @time)";
-        Exec(insert, "u1", "admin", "p1", true, 100.0, new DateTime(2024, 1, 1, 10, 0, 0));
-        Exec(insert, "u2", "cashier", "p2", true, 90.5, new DateTime(2024, 1, 2, 10, 0, 0));
-        Exec(insert, "u3", "o'neil", "p3", false, 80.0, new DateTime(2024, 1, 3, 10, 0, 0));
-        Exec("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 1001) INSERT INTO BaseDish SELECT 'd' || i, 'dish' || i FROM n");
-    }
-
-    public void Dispose()
-    {
-        // Commands the program leaves undisposed keep their connection's file open until they are
-        // collected; the database and its WAL files go only after that.
+        // Commands the program leaves undisposed keep the last test's database open until they are
+        // collected; only then can it go.
         GC.Collect();
         GC.WaitForPendingFinalizers();
-        foreach (string f in new[] { Db, Db + "-wal", Db + "-shm" }) File.Delete(f);
-        File.Delete(Path.Combine(Dir, "AlsaTec.exe.Config"));
-    }
-
-    static void WriteConfig(string deviceactor)
-    {
-        File.WriteAllText(Path.Combine(Dir, "AlsaTec.exe.Config"), "<configuration><appSettings><add key=\"deviceactor\" value=\""
-            + deviceactor + "\" /><add key=\"dbconnection\" value=\"Data Source=.;Initial Catalog=CanYin\" /></appSettings></configuration>");
+        foreach (string f in Directory.GetFiles(Dir, "CanYin.db*")) File.Delete(f);
+        ConnectionManager.Init();
+        string insert = "INSERT INTO BaseDish (UID, DishName, DishCode, IsEnable, SalePrice, CostMoney, WebPrice, StoreID, AddTime, UpdateTime)"
+            + " VALUES (@p0, @p1, @p2, @p3, @p4, 0, 0, 1, @p5, @p5)";
+        Exec(insert, "u1", "beef", "p1", true, 100.0, new DateTime(2024, 1, 1, 10, 0, 0));
+        Exec(insert, "u2", "chicken", "p2", true, 90.5, new DateTime(2024, 1, 2, 10, 0, 0));
+        Exec(insert, "u3", "chef's soup", "p3", false, 80.0, new DateTime(2024, 1, 3, 10, 0, 0));
     }
 
     static DataTable Exec(string sql, params object[] values)
     {
-        using (var conn = new SQLiteConnection("Data Source=" + Db + ";Journal Mode=Wal"))
+        using (SQLiteConnection conn = AlsaTec.SqlLiteHelper.GetConnection())
         {
-            conn.Open();
             var cmd = conn.CreateCommand();
             cmd.CommandText = sql;
-            var names = sql.Split(' ', ',', '(', ')').Where(w => w.StartsWith("@")).ToArray();
-            for (int i = 0; i < values.Length; i++)
-            {
-                var p = cmd.CreateParameter();
-                p.ParameterName = names[i];
-                p.Value = values[i];
-                cmd.Parameters.Add(p);
-            }
+            for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
             var table = new DataTable();
             table.Load(cmd.ExecuteReader());
             return table;
@@ -113,7 +89,8 @@ public class SQLManagerTests : IDisposable
         {
             TreeNode root = Field<TreeView>(form, "treeView1").Nodes[0];
             Assert.Equal("CanYin.db", root.Text);
-            Assert.Equal(new[] { "BaseDish", "SysGroupUser" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            var tables = Exec("SELECT name FROM sqlite_master WHERE type = 'table'").Rows.Cast<DataRow>().Select(r => (string)r[0]);
+            Assert.Equal(tables.OrderBy(t => t, StringComparer.Ordinal), root.Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
     }
 
@@ -131,10 +108,11 @@ public class SQLManagerTests : IDisposable
     [Fact]
     public void Opening_a_table_shows_its_first_1000_rows_with_table_tools()
     {
+        Exec("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < @p0) INSERT INTO UploadedDataTmp (UID) SELECT 'd' || i FROM n", 1001);
         using (var form = LogIn())
         {
-            SqlTableControl ctl = OpenTable(form, "BaseDish");
-            Assert.Equal("SELECT * FROM BaseDish LIMIT 1000", ctl.SqlText);
+            SqlTableControl ctl = OpenTable(form, "UploadedDataTmp");
+            Assert.Equal("SELECT * FROM UploadedDataTmp LIMIT 1000", ctl.SqlText);
             Assert.Equal(1000, ctl.DataSource.Rows.Count);
             Assert.True(ctl.ReadOnly);
             Assert.True(Field<ToolStripButton>(form, "toolStrip删除").Enabled);
@@ -150,14 +128,14 @@ public class SQLManagerTests : IDisposable
             SqlTableControl ctl = (SqlTableControl)Call(form, "GetCurrentSqlTable");
             Assert.False(Field<ToolStripButton>(form, "toolStripButton筛选").Enabled);
 
-            ctl.SqlText = "select UserID from SysGroupUser where IsEnable = 1 order by UserID";
+            ctl.SqlText = "select DishName from BaseDish where IsEnable = 1 order by DishName";
             Call(form, "toolStripRun_Click", form, EventArgs.Empty);
-            Assert.Equal(new[] { "admin", "cashier" }, ctl.DataSource.Rows.Cast<DataRow>().Select(r => (string)r[0]));
+            Assert.Equal(new[] { "beef", "chicken" }, ctl.DataSource.Rows.Cast<DataRow>().Select(r => (string)r[0]));
 
-            ctl.SqlText = "UPDATE SysGroupUser SET IsEnable = 0 WHERE YouMian > 85";
+            ctl.SqlText = "UPDATE BaseDish SET IsEnable = 0 WHERE SalePrice > 85";
             Call(form, "toolStripRun_Click", form, EventArgs.Empty);
             Assert.Equal("执行成功，2行结果被影响", ctl.DataSource.Rows[0][0]);
-            Assert.Equal(0L, Exec("SELECT COUNT(*) FROM SysGroupUser WHERE IsEnable = 1").Rows[0][0]);
+            Assert.Equal(0L, Exec("SELECT COUNT(*) FROM BaseDish WHERE IsEnable = 1").Rows[0][0]);
         }
     }
 
@@ -166,13 +144,13 @@ public class SQLManagerTests : IDisposable
     {
         using (var form = LogIn())
         {
-            SqlTableControl ctl = OpenTable(form, "SysGroupUser");
+            SqlTableControl ctl = OpenTable(form, "BaseDish");
             Field<ToolStripButton>(form, "toolStripButton编辑").PerformClick();
             Assert.False(ctl.ReadOnly);
 
-            ctl.DataSource.Rows[1]["UserID"] = "boss";
-            Assert.Equal("boss", Exec("SELECT UserID FROM SysGroupUser WHERE UID = 'u2'").Rows[0][0]);
-            Assert.Equal(3L, Exec("SELECT COUNT(*) FROM SysGroupUser").Rows[0][0]);
+            ctl.DataSource.Rows[1]["DishName"] = "duck";
+            Assert.Equal("duck", Exec("SELECT DishName FROM BaseDish WHERE UID = 'u2'").Rows[0][0]);
+            Assert.Equal(3L, Exec("SELECT COUNT(*) FROM BaseDish").Rows[0][0]);
         }
     }
 
@@ -181,18 +159,18 @@ public class SQLManagerTests : IDisposable
     {
         using (var form = LogIn())
         {
-            SqlTableControl ctl = OpenTable(form, "SysGroupUser");
+            SqlTableControl ctl = OpenTable(form, "BaseDish");
             OnDialog<ConditionForm>(f =>
             {
-                Field<ComboBox>(f, "columns1").SelectedItem = "UserID";
+                Field<ComboBox>(f, "columns1").SelectedItem = "DishName";
                 Field<ComboBox>(f, "operation1").SelectedItem = "=";
-                Field<TextBox>(f, "txtCondition1").Text = "o'neil";
+                Field<TextBox>(f, "txtCondition1").Text = "chef's soup";
                 Field<ComboBox>(f, "comboAndOR2").SelectedItem = "OR";
-                Field<ComboBox>(f, "columns2").SelectedItem = "YouMian";
+                Field<ComboBox>(f, "columns2").SelectedItem = "SalePrice";
                 Field<ComboBox>(f, "operation2").SelectedItem = ">=";
                 Field<TextBox>(f, "txtCondition2").Text = "95";
                 Field<ComboBox>(f, "comboAndOR3").SelectedItem = "AND";
-                Field<ComboBox>(f, "columns3").SelectedItem = "Password";
+                Field<ComboBox>(f, "columns3").SelectedItem = "DishCode";
                 Field<ComboBox>(f, "operation3").SelectedItem = "包含";
                 Field<TextBox>(f, "txtCondition3").Text = "p";
                 Field<ComboBox>(f, "comboSort").SelectedItem = "UID";
@@ -202,7 +180,7 @@ public class SQLManagerTests : IDisposable
             });
             Call(form, "toolStripButton筛选_Click", form, EventArgs.Empty);
 
-            Assert.Equal("SELECT * FROM SysGroupUser WHERE UserID='o''neil' OR YouMian>=95 AND Password LIKE '%p%' ORDER BY UID DESC LIMIT 5", ctl.SqlText);
+            Assert.Equal("SELECT * FROM BaseDish WHERE DishName='chef''s soup' OR SalePrice>=95 AND DishCode LIKE '%p%' ORDER BY UID DESC LIMIT 5", ctl.SqlText);
             Assert.Equal(new[] { "u3", "u1" }, ctl.DataSource.Rows.Cast<DataRow>().Select(r => (string)r["UID"]));
         }
     }
@@ -212,14 +190,14 @@ public class SQLManagerTests : IDisposable
     {
         using (var form = LogIn())
         {
-            SqlTableControl ctl = OpenTable(form, "SysGroupUser");
+            SqlTableControl ctl = OpenTable(form, "BaseDish");
             var grid = Field<DataGridView>(ctl, "dataGridView1");
             grid.ClearSelection();
             grid.Rows[0].Selected = true;
             grid.Rows[2].Selected = true;
             Call(form, "toolStrip删除_Click", form, EventArgs.Empty);
 
-            Assert.Equal(new[] { "u2" }, Exec("SELECT UID FROM SysGroupUser").Rows.Cast<DataRow>().Select(r => (string)r[0]));
+            Assert.Equal(new[] { "u2" }, Exec("SELECT UID FROM BaseDish").Rows.Cast<DataRow>().Select(r => (string)r[0]));
             Assert.Equal(1, grid.Rows.Count);
         }
     }
@@ -230,8 +208,13 @@ public class SQLManagerTests : IDisposable
     [InlineData("2", DatabaseType.Sqlite)]
     public void Deviceactor_means_what_it_means_in_the_other_parts(string deviceactor, DatabaseType expected)
     {
-        WriteConfig(deviceactor);
-        ConnectionManager.Init();
-        Assert.Equal(expected, ConnectionManager.DatabaseType);
+        string config = Path.Combine(Dir, "AlsaTec.exe.Config"), shipped = File.ReadAllText(config);
+        File.WriteAllText(config, shipped.Replace("\"deviceactor\" value=\"0\"", "\"deviceactor\" value=\"" + deviceactor + "\""));
+        try
+        {
+            ConnectionManager.Init();
+            Assert.Equal(expected, ConnectionManager.DatabaseType);
+        }
+        finally { File.WriteAllText(config, shipped); }
     }
 }

@@ -258,7 +258,10 @@ namespace AlsaTec
                 // The process running this code also matches by name; when the PID in process.ini
                 // is stale, it matches only through its window title, which is usually empty this
                 // early.
-                if (string.Equals(pro.ProcessName, Process.GetCurrentProcess().ProcessName))
+                // Mono reads the name of a process live: one that has exited meanwhile throws.
+                string proName;
+                try { proName = pro.ProcessName; } catch (InvalidOperationException) { continue; }
+                if (string.Equals(proName, Process.GetCurrentProcess().ProcessName))
                 {
                     // Mono gives a null title for a process without a window.
                     if ((pro.MainWindowTitle ?? "").Contains(processName) || pro.Id == pid)

@@ -47,11 +47,6 @@ namespace AlsaTec
             return instance;
         }
 
-        public E_GET_WEIGHT_STATE State
-        {
-            get { return state; }
-        }
-
         public void start()
         {
             try

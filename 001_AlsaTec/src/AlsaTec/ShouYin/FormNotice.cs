@@ -11,14 +11,10 @@ namespace AlsaTec.ShouYin
     /// </summary>
     public class FormNotice : Form
     {
-        public NoticeType Type { get; private set; }
-        public decimal Money { get; private set; }
         Label labelMoney;
 
         public FormNotice(NoticeType type, decimal money)
         {
-            Type = type;
-            Money = money;
             this.FormBorderStyle = FormBorderStyle.None;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Size = new Size(360, 200);

@@ -6,7 +6,6 @@ namespace Com.Dalvedex.Data
     public class SysLocalSettings : Entity
     {
         public string UID { get; set; }
-        public string ClientID { get; set; }
         public string ParamName { get; set; }
         public string ParamValue { get; set; }
         public string AddUser { get; set; }
